@@ -1,0 +1,34 @@
+using System.ComponentModel.DataAnnotations.Schema;
+
+namespace SLDWebBlazor.Shared.Dtos
+{
+    /// <summary>
+    /// FeatureId is settable and mapped from the "Id" column.
+    /// </summary>
+    public class DetentionBasinDto : DTOBase, IFeatureDto
+    {
+        [Column("Id")]
+        public int FeatureId { get; set; }
+
+        [Column("Table_Name")]
+        public string TableName { get; set; }
+
+        public string Sri { get; set; }
+
+        /// <summary>
+        /// The column name holds a space and must match exactly.
+        /// </summary>
+        [Column("Mp Start")]
+        public decimal? MpStart { get; set; }
+        public decimal? LatStart { get; set; }
+        public decimal? LonStart { get; set; }
+        public string Location { get; set; }
+        public string Condition { get; set; }
+
+        [Column("Inventory Date")]
+        public string InventoryDate { get; set; }
+
+        [Column("Inventory Crew")]
+        public string InventoryCrew { get; set; }
+    }
+}

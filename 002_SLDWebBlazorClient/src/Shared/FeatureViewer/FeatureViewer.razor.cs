@@ -1,0 +1,130 @@
+using Microsoft.AspNetCore.Components;
+using SLDWebBlazor.Client.Services;
+using Microsoft.JSInterop;
+using SLDWebBlazor.Shared.Dtos;
+using SLDWebBlazor.Client.Dtos;
+using System.Reflection;
+using SLDWebBlazor.Client.Extensions.FeatureClassExtensions;
+using System.Text.Json;
+using System.Net;
+
+namespace SLDWebBlazor.Client.Shared.FeatureViewer;
+
+public partial class FeatureViewer : IDisposable
+{
+    private IEnumerable<PropertyInfo> _genericFeatureProperties;
+
+    [Parameter] public EventCallback<Microsoft.AspNetCore.Components.Web.MouseEventArgs> GridResizeHorzMouseMove { get; set; }
+    [Parameter] public EventCallback<Microsoft.AspNetCore.Components.Web.PointerEventArgs> StartGridResizeHorz { get; set; }
+    [Parameter] public EventCallback<Microsoft.AspNetCore.Components.Web.PointerEventArgs> EndGridResizeHorz { get; set; }
+
+    [JSInvokable]
+    public void SetSelectedFeatureDetail(string id, string type)
+    {
+        // A malformed id leaves x at 0, so the selected detail gets FeatureDetailId 0 rather than
+        // an error.
+        long.TryParse(id, out long x);
+        var detail = new FeatureDetailDto { FeatureDetailId = x, Type = type };
+        AppState.SelectedFeatureDetail = detail;
+    }
+
+    [JSInvokable]
+    public async Task<string?> GetGenericFeatureHtml(string id, string type)
+    {
+        var rows = new List<string>();
+
+        // A malformed id parses to 0 and is still sent to the repository, so it returns whatever
+        // feature has id 0 or nothing.
+        int.TryParse(id, out int x);
+        var generic = (await Repo.GetGenericFeature(type, x)).GetSuccessfulReturnValueOrDefault();
+        // Returning null lets the JavaScript caller skip the popup when the lookup fails.
+        if (generic is null)
+        {
+            return null;
+        }
+
+        rows.Add("<table><tbody>");
+
+        // Properties whose value is null are left out, so the table shows only fields the feature
+        // actually has.
+        foreach (var property in GenericFeatureProperties)
+        {
+            string prop = property.Name;
+            var value = property.GetValue(generic);
+            if (value is not null)
+            {
+                // LatStart becomes the single "Lat, Long" row because LonStart, LatEnd and LonEnd
+                // are filtered out of the property list.
+                prop =
+                    prop.Equals("MpStart") ? "Mp Start" :
+                    prop.Equals("MpEnd") ? "Mp End" :
+                    prop.Equals("InventoryDate") ? "Inventory Date" :
+                    prop.Equals("InventoryCrew") ? "Inventory Crew" :
+                    prop.Equals("DeviceType") ? "Device Type" :
+                    prop.Equals("MountingType") ? "Mounting Type" :
+                    prop.Equals("GroundTreatment") ? "Ground Treatment" :
+                    prop.Equals("LocalConnection") ? "Local Connection" :
+                    prop.Equals("LatStart") ? "Lat, Long" :
+                    prop;
+
+                if (prop.Equals("Lat, Long"))
+                {
+                    var link = generic.GetGoogleLink();
+                    value = $"<a href='{WebUtility.HtmlEncode(link)}' target='_blank'>{WebUtility.HtmlEncode($"{generic.LatStart}, {generic.LonStart}")}</a>";
+                }
+                else
+                {
+                    // Values are HTML-encoded because the table is returned as markup; the row
+                    // labels come from property names, so they are not encoded.
+                    value = WebUtility.HtmlEncode(value.ToString());
+                }
+                rows.Add($"<tr><td style='padding-right:15px;'>{prop}</td><td>{value}</td></tr>");
+            }
+        }
+
+        rows.Add("</tbody></table>");
+        // A null separator joins the rows with nothing between them.
+        var table = string.Join(null, rows);
+
+        var html = new FeatureHtmlDto { Table = table, Title = generic.TableName };
+        string output = JsonSerializer.Serialize(html);
+        return output;
+    }
+
+    [JSInvokable]
+    public async void OpenSheet(string sri, decimal mp)
+    {
+        var segment = (await Repo.GetNearestSegment(sri, AppState.SelectedScale, mp)).GetSuccessfulReturnValueOrDefault();
+        // The event is raised even when the lookup fails, in which case segment is null.
+        AppState.RaiseNavigateToNewSegment(this, new NavigateToNewSegmentEventArgs(segment));
+    }
+
+    private IEnumerable<PropertyInfo> GenericFeatureProperties
+    {
+        get
+        {
+            if (_genericFeatureProperties is null)
+            {
+                // The filter is a substring test against one slash-delimited string, so each name
+                // is wrapped in slashes to avoid partial matches. Only the query is cached here;
+                // it is evaluated again on every enumeration.
+                _genericFeatureProperties = typeof(GenericFeatureDto).GetProperties().Where(v1 => !"/FeatureType/TableName/InventoryCrew/FeatureId/LonStart/LatEnd/LonEnd/".Contains(v1.Name, StringComparison.OrdinalIgnoreCase));
+            }
+            return _genericFeatureProperties;
+        }
+    }
+
+    protected override void OnInitialized()
+    {
+        AppState.SelectedFeatureDetailChanged += OnAppStateChanged;
+        // Hands JavaScript a reference to this component so it can call the JSInvokable methods
+        // above.
+        Js.Native.InvokeVoidAsync("SvgComponents.Features.setFeatureDetailDotnetHelper", DotNetObjectReference.Create(this));
+    }
+    public void Dispose()
+    {
+        AppState.SelectedFeatureDetailChanged -= OnAppStateChanged;
+    }
+
+    private void OnAppStateChanged(object? sender, EventArgs e) => StateHasChanged();
+}
