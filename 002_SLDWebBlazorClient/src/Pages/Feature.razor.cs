@@ -2,7 +2,6 @@ using System;
 using Microsoft.AspNetCore.Components;
 using SLDWebBlazor.Client.Services;
 using SLDWebBlazor.Client.Shared.FeatureViewer;
-using SLDWebBlazor.Shared.Constants;
 using SLDWebBlazor.Shared.Dtos;
 
 namespace SLDWebBlazor.Client.Pages

@@ -13,7 +13,6 @@ using SLDWebBlazor.Client.Shared.SheetViewer;
 using SLDWebBlazor.Client.Shared.Widgets;
 using SLDWebBlazor.Client.Utils;
 using SLDWebBlazor.Shared;
-using SLDWebBlazor.Shared.Constants;
 using SLDWebBlazor.Shared.Dtos;
 
 namespace SLDWebBlazor.Client.Pages

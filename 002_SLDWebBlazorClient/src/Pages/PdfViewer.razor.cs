@@ -1,6 +1,5 @@
 using Microsoft.AspNetCore.Components;
 using SLDWebBlazor.Client.Services;
-using SLDWebBlazor.Shared.Constants;
 
 namespace SLDWebBlazor.Client.Pages
 {

@@ -22,7 +22,7 @@ public class BootstrapJs : JsMethodsBase
         await InvokeAsync<bool>("BootstrapComponents.Modal.toggleModal", selector);
     }
 
-    public async void ShowMessageBox(string titleText, string bodyText, string footerText, bool show,
+    public async void ShowMessageBox(string titleText, string bodyText, string footerText = null, bool show = true,
         string? onCloseNavigateToUrl = default)
     {
         // When a url is given, closing the box navigates to it; when it is null, closing only
@@ -33,7 +33,7 @@ public class BootstrapJs : JsMethodsBase
     /// <summary>
     /// HTML does not appear correctly in Native alerts...so we are using a custom modal with HTML elements to present the error.
     /// </summary>
-    public async void ShowMessageBoxHtml(string titleHtml, string bodyHtml, string footerHtml, bool show,
+    public async void ShowMessageBoxHtml(string titleHtml, string bodyHtml, string footerHtml = null, bool show = true,
         string? onCloseNavigateToUrl = default)
     {
         // The html arguments go to the page as markup, so text that should not become markup must

@@ -6,7 +6,6 @@ using Microsoft.AspNetCore.Components.Rendering;
 using Microsoft.AspNetCore.Components.Web;
 using SLDWebBlazor.Client.Services;
 using SLDWebBlazor.Client.Utils;
-using SLDWebBlazor.Shared.Dtos.Requests;
 using System.Runtime.CompilerServices;
 using System.Web;
 

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using SLDWebBlazor.Shared.Constants;
 using SLDWebBlazor.Shared.Dtos;
 
 namespace SLDWebBlazor.Client.Utils

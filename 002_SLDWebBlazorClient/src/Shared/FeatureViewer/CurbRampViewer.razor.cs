@@ -199,7 +199,7 @@ namespace SLDWebBlazor.Client.Shared.FeatureViewer
                 
                 __builder2.CloseElement();
                 __builder2.AddMarkupContent(37, "\r\n                            ");
-                __builder2.AddContent(38, SLDWebBlazor.Shared.Dtos.FeatureExtensions.LatLongTableRowHtml(CurbRampIntersection));
+                __builder2.AddContent(38, FeatureExtensions.LatLongTableRowHtml(CurbRampIntersection));
                 __builder2.CloseElement();
                 
                 __builder2.CloseElement();

@@ -4,7 +4,6 @@ using Microsoft.JSInterop;
 using SLDWebBlazor.Shared.Dtos;
 using SLDWebBlazor.Client.Dtos;
 using System.Reflection;
-using SLDWebBlazor.Client.Extensions.FeatureClassExtensions;
 using System.Text.Json;
 using System.Net;
 

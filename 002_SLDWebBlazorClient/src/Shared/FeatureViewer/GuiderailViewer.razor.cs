@@ -154,7 +154,7 @@ namespace SLDWebBlazor.Client.Shared.FeatureViewer
         /// </summary>
         private async void NavigateToAdjacentGuiderail( bool next )
         {
-            var guiderail = await NavigateToAdjacentFeature<GuiderailDto>( next, Guiderail );
+            var guiderail = await NavigateToAdjacentFeature( next, Guiderail );
             if( guiderail == null )
             {
                 ShowRouteExtentMessage( "Guiderail", next );

@@ -124,7 +124,7 @@ namespace SLDWebBlazor.Client.Shared.FeatureViewer
         /// </summary>
         private async void NavigateToAdjacentInlet( bool next )
         {
-            var inlet = await NavigateToAdjacentFeature<InletDto>( next, Inlet );
+            var inlet = await NavigateToAdjacentFeature( next, Inlet );
             if( inlet == null )
             {
                 ShowRouteExtentMessage( "Inlet", next );

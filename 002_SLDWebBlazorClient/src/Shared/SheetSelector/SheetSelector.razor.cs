@@ -270,8 +270,8 @@ public partial class SheetSelector : IDisposable
         if (!string.IsNullOrWhiteSpace(Sri))
         {
             // The scale number is matched by enum member name ("Scale" plus the number). An
-            // unknown number or NoScale falls back to Scale4.
-            if (!Enum.TryParse($"Scale{Scale}", out SheetScale scale) || scale == SheetScale.NoScale)
+            // unknown number or Undefined falls back to Scale4.
+            if (!Enum.TryParse($"Scale{Scale}", out SheetScale scale) || scale == SheetScale.Undefined)
             {
                 Scale = (int)SheetScale.Scale4;
                 scale = SheetScale.Scale4;

@@ -80,7 +80,7 @@ namespace SLDWebBlazor.Client.Shared.SheetViewer
 
                 if (!AppState.MilepostValuesVisible)
                 {
-                    Js.Site.SetMilepostValuesVisibility(isVisible: false, isAnimated: true, animationName: null);
+                    Js.Site.SetMilepostValuesVisibility(false, true);
                 }
 
                 // The new SVG shows everything, so features the user hid must be hidden again on

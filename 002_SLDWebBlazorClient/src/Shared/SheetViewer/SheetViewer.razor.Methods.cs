@@ -38,7 +38,7 @@ namespace SLDWebBlazor.Client.Shared.SheetViewer
 
                 Js.Site.InitMap();
                 // Runs once; later renders would re-create the map and pan/zoom handlers.
-                Js.Site.ConfigureSheetViewPanAndZoom(mimicArcGis: true);
+                Js.Site.ConfigureSheetViewPanAndZoom(true);
             }
         }
 

@@ -27,7 +27,7 @@ namespace SLDWebBlazor.Client.Shared.SheetViewer
         private async void OnSldRoadsModalClicked(MouseEventArgs e)
         {
             await UserConfig.Initialization;
-            Js.Bootstrap.ShowModal("#bsModalSldColorAndStyle", wireClosedEvent: true);
+            Js.Bootstrap.ShowModal("#bsModalSldColorAndStyle", true);
         }
 
         #region Color, Style, Magnification

@@ -57,7 +57,7 @@ namespace SLDWebBlazor.Client.Shared.SheetViewer
             builder.AddMarkupContent(16, "\r\n            ");
             builder.OpenElement(17, "button");
             builder.AddAttribute(18, "type", "button");
-            builder.AddAttribute(19, "class", "btn btn-sm toggle-button " + (AppState.SelectedLegendType == SheetLegendType.TAMS ? "active" : null));
+            builder.AddAttribute(19, "class", "btn btn-sm toggle-button " + (AppState.SelectedLegendType == SheetLegendType.MMS ? "active" : null));
             builder.AddAttribute(20, "onclick", EventCallback.Factory.Create<MouseEventArgs>(this, () => ToggleLegendType()));
             builder.AddAttribute(21, "title", "Maintenance Legend");
             builder.AddContent(22, "TAMS");
@@ -262,8 +262,8 @@ namespace SLDWebBlazor.Client.Shared.SheetViewer
 
         private void ToggleLegendType()
         {
-            // Any legend type other than TAMS becomes TAMS, and TAMS becomes SLD.
-            AppState.SelectedLegendType = AppState.SelectedLegendType == SheetLegendType.TAMS ? SheetLegendType.SLD : SheetLegendType.TAMS;
+            // Any legend type other than MMS (the TAMS button) becomes MMS, and MMS becomes SLD.
+            AppState.SelectedLegendType = AppState.SelectedLegendType == SheetLegendType.MMS ? SheetLegendType.SLD : SheetLegendType.MMS;
         }
 
         private void OnSelectedLegendTypeChanged(object sender, EventArgs e)
