@@ -107,7 +107,7 @@ public partial class FeatureViewer : IDisposable
                 // The filter is a substring test against one slash-delimited string, so each name
                 // is wrapped in slashes to avoid partial matches. Only the query is cached here;
                 // it is evaluated again on every enumeration.
-                _genericFeatureProperties = typeof(GenericFeatureDto).GetProperties().Where(v1 => !"/FeatureType/TableName/InventoryCrew/FeatureId/LonStart/LatEnd/LonEnd/".Contains(v1.Name, StringComparison.OrdinalIgnoreCase));
+                _genericFeatureProperties = typeof(GenericFeatureDto).GetProperties().Where(v1 => !"/FeatureType/TableName/InventoryCrew/FeatureId/LonStart/LatEnd/LonEnd/".Contains($"/{v1.Name}/", StringComparison.OrdinalIgnoreCase));
             }
             return _genericFeatureProperties;
         }

@@ -1,0 +1,101 @@
+#nullable enable
+using System.Text.Json;
+using Bunit;
+using Microsoft.JSInterop;
+using SLDWebBlazor.Client.Dtos;
+using SLDWebBlazor.Client.Services;
+using SLDWebBlazor.Client.Shared.FeatureViewer;
+using SLDWebBlazor.Tests.Support;
+using Xunit;
+using static SLDWebBlazor.Tests.Support.ClientContext;
+
+namespace SLDWebBlazor.Tests.Jobs;
+
+/// <summary>
+/// Jobs 7 and 8: the feature viewer as the Index page renders it, opened by the sheet's clicks
+/// through the helper FeatureViewer hands the page script.
+/// </summary>
+[Collection(nameof(StubServer))]
+public class FeatureViewerTests(StubServer server)
+{
+    private static FeatureViewer Helper(ClientContext ctx) =>
+        ((DotNetObjectReference<FeatureViewer>)ctx.Calls("SvgComponents.Features.setFeatureDetailDotnetHelper").Last()[0]!).Value;
+
+    [Fact]
+    public async Task Curb_viewer_shows_the_curb_and_its_photo_and_steps_along_the_route()
+    {
+        using var ctx = new ClientContext(server);
+        var state = ctx.Get<IApplicationState>();
+        var page = ctx.RenderIndexAt("00000901__", 0, 1);
+        var routeStart = ctx.NextCall<bool>("BootstrapComponents.Modal.showMessageBox");
+        string Photo() => page.Find("#featureViewerImage").GetAttribute("src")!;
+        string Summary() => string.Join("|", page.FindAll(".feature-summary td").Select(td => td.TextContent));
+
+        await page.InvokeAsync(() => Helper(ctx).SetSelectedFeatureDetail("1001", "v4MMS_da_curb_dv"));
+        page.WaitForAssertion(() => Assert.Equal("api/Image/Feature/2023/00000901__/i-901/n/front/00000901_00050.jpg/interstate/1", Photo()));
+        Assert.Equal("Curb", page.Find(".featureCardTitle").TextContent);
+        Assert.StartsWith("SRI|00000901__|Milepost Start|0.050|Milepost End|0.130|", Summary());
+        Assert.EndsWith("|Location|Right|Type|Concrete|Date|June 2023", Summary());
+        Assert.Contains("display:grid", page.Find("#featureViewerColumn").GetAttribute("style"));
+
+        // At the route's start Prior says so and keeps the curb.
+        Click(page, "button[title='Prior']");
+        Assert.Equal(new object?[] { "Start of Route", "There are no more Curb features on this route." }, routeStart().Take(2));
+        Assert.Equal(1001, state.SelectedFeatureDetail.FeatureDetailId);
+
+        // Next: the other curb at the same milepost, then the first of the next sheet, which opens.
+        Click(page, "button[title='Next']");
+        page.WaitForAssertion(() => Assert.Contains("|Location|Left|Type|Granite|", Summary()));
+        Assert.Equal(1002, state.SelectedFeatureDetail.FeatureDetailId);
+        Click(page, "button[title='Next']");
+        page.WaitForAssertion(() => Assert.EndsWith("/00000901_00450.jpg/interstate/1", Photo()));
+        Assert.Equal((1003, "v4MMS_da_curb_dv"), (state.SelectedFeatureDetail.FeatureDetailId, state.SelectedFeatureDetail.Type));
+        Assert.Equal(0.375m, state.SelectedSegment.MpStart);
+        Assert.Equal(new object?[] { "00000901__", 0.375m, 1 }, ctx.Calls("SiteComponents.Utils.setDeepLink").Last());
+        Assert.Equal(new object?[] { 1003L, "v4MMS_da_curb_dv", true, 0m, 0m, 5m }, ctx.Calls("SvgComponents.Features.hiliteFeature").Last());
+    }
+
+    [Fact]
+    public async Task Sign_viewer_shows_the_mount_and_a_row_per_sign()
+    {
+        using var ctx = new ClientContext(server);
+        var page = ctx.RenderIndexAt("00000901__", 0, 4);
+        string[] Rows() => page.FindAll("table.feature-grid tr")
+            .Select(tr => string.Join(" ", tr.QuerySelectorAll("td").Select(td => td.TextContent)) + (tr.ClassList.Contains("active") ? " *" : "")).ToArray();
+
+        await page.InvokeAsync(() => Helper(ctx).SetSelectedFeatureDetail("11002", "v4MMS_da_sign"));
+        page.WaitForAssertion(() => Assert.Equal(new[] { "W1-2 CURVE AHEAD *", "E1-5 EXIT 2 MAIN ST" }, Rows()));
+        Assert.Equal("Sign", page.Find(".featureCardTitle").TextContent);
+        Assert.EndsWith("/00000901_00650.jpg/interstate/1", page.Find("#featureViewerImage").GetAttribute("src"));
+        var summary = page.Find(".feature-summary").TextContent;
+        Assert.Contains("Double Post", summary);
+        Assert.Contains("Warning", summary);
+
+        Click(page, "table.feature-grid tr[title='110021']");
+        page.WaitForAssertion(() => Assert.Equal(new[] { "W1-2 CURVE AHEAD", "E1-5 EXIT 2 MAIN ST *" }, Rows()));
+        Assert.Contains("Guide", page.Find(".feature-summary").TextContent);
+    }
+
+    [Fact]
+    public async Task Sheet_clicks_show_a_generic_feature_and_follow_a_route_link()
+    {
+        using var ctx = new ClientContext(server);
+        var state = ctx.Get<IApplicationState>();
+        var page = ctx.RenderIndexAt("00000901__", 2, 1);
+        var helper = Helper(ctx);
+
+        var popover = JsonSerializer.Deserialize<FeatureHtmlDto>((await page.InvokeAsync(() => helper.GetGenericFeatureHtml("101", "Bridge")))!)!;
+        Assert.Equal("Bridge", popover.Title);
+        Assert.StartsWith("<table><tbody><tr><td style='padding-right:15px;'>Sri</td><td>00000901__</td></tr>", popover.Table);
+        Assert.Contains("Mp Start</td><td>1.100</td></tr><tr><td style='padding-right:15px;'>Mp End</td><td>1.160</td>", popover.Table);
+        Assert.Contains("Location</td><td>Over Stony Brook</td>", popover.Table);
+        // Type stays although its name is part of the excluded FeatureType.
+        Assert.Contains("<td style='padding-right:15px;'>Type</td><td>Steel girder</td>", popover.Table);
+        Assert.Null(await page.InvokeAsync(() => helper.GetGenericFeatureHtml("999", "Bridge")));
+
+        // The link to Route 350 at its milepost 2.606 opens that route's sheet at the same scale.
+        await page.InvokeAsync(() => helper.OpenSheet("00000350__", 2.606m));
+        page.WaitForAssertion(() => Assert.Equal(("00000350__", 2.25m, 1), (state.SelectedSegment?.Sri, state.SelectedSegment?.MpStart, state.SelectedSegment?.Scale)));
+        Assert.Equal(new object?[] { "00000350__", 2.25m, 1 }, ctx.Calls("SiteComponents.Utils.setDeepLink").Last());
+    }
+}
