@@ -50,19 +50,19 @@ public class AppTests(StubServer server)
         header.WaitForAssertion(() => Assert.Contains("Alder County", header.Markup));
         Assert.Null(state.User);
         Assert.Equal("http://localhost/Secure/Dashboard/Login?url=http%3a%2f%2flocalhost%2fSheetViewer%2f",
-            header.Find("a[title='CYTARIO Employee Login']").GetAttribute("href"));
+            header.Find("a[title$=' Employee Login']").GetAttribute("href"));
         Assert.DoesNotContain("Logout", header.Markup);
 
         // Only a test can sign a user in: the sign-in service's stand-in answers anonymous.
         await header.InvokeAsync(() => state.User = new UserDto { Username = "jdoe" });
         Assert.Contains("[jdoe]", header.Find("a.app-button").TextContent);
-        Assert.Empty(header.FindAll("a[title='CYTARIO Employee Login']"));
+        Assert.Empty(header.FindAll("a[title$=' Employee Login']"));
 
         ctx.Navigation.NavigateTo("00000901__/0/1");
         Click(header, "a.dropdown-item", "Logout");
         header.WaitForAssertion(() => Assert.Equal(Home, ctx.Navigation.Uri));
         Assert.Null(state.User);
-        Assert.NotNull(header.Find("a[title='CYTARIO Employee Login']"));
+        Assert.NotNull(header.Find("a[title$=' Employee Login']"));
     }
 
     [Fact]

@@ -262,7 +262,7 @@ namespace SLDWebBlazor.Client.Shared.SheetViewer
 
         private void ToggleLegendType()
         {
-            // Any legend type other than MMS (the TAMS button) becomes MMS, and MMS becomes SLD.
+            // Any legend type other than MMS becomes MMS, and MMS becomes SLD.
             AppState.SelectedLegendType = AppState.SelectedLegendType == SheetLegendType.MMS ? SheetLegendType.SLD : SheetLegendType.MMS;
         }
 
