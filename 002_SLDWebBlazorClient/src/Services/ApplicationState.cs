@@ -29,7 +29,7 @@ public class ApplicationState : IApplicationState
     private bool _attributeSelectorVisible;
     private FeatureDetailDto _selectedFeatureDetail;
     private FeatureImageBaseDto _selectedFeatureImage;
-    private bool _milepostValuesVisible;
+    private bool _milepostValuesVisible = true;
     private UserDto _user;
 
     public ReadOnlyCollection<SLDCategoryDto> Categories

@@ -120,6 +120,8 @@ public sealed class BrowserFixture : IDisposable
         options.AddArguments("--headless=new", "--no-sandbox", "--disable-gpu", "--disable-quic", "--no-first-run",
             "--disable-background-networking", "--disable-component-update", "--disable-sync", "--disable-dev-shm-usage",
             "--user-data-dir=" + _profile, "--host-resolver-rules=MAP * ~NOTFOUND, EXCLUDE 127.0.0.1", "--window-size=1600,1000");
+        // Downloads land in the profile, which Dispose deletes.
+        options.AddUserProfilePreference("download.default_directory", _profile);
         return new ChromeDriver(service, options, Timeout);
     }
 

@@ -31,5 +31,9 @@ public class MapAndPrintTests(BrowserFixture browser)
         browser.Until(d => (bool)browser.Driver.ExecuteScript(
             "const doc = document.getElementById('modalSheetViewerToolbarPrintFrame').contentDocument;" +
             "return !!doc && !!doc.querySelector('svg g.sld-feature[data-feature-id=\"bridges\"]');"), "the sheet in the print frame");
+
+        // Download fetches the file; the page stays on the sheet's deep link.
+        browser.Click("#modalSheetViewerToolbarPrintDownload");
+        Assert.EndsWith("/SheetViewer/00000901__/0/4", browser.Driver.Url);
     }
 }

@@ -126,6 +126,8 @@ public class BrowseTests(StubServer server)
         Assert.Contains("active", page.Find("button[title='Maintenance Legend']").ClassName);
         Assert.Equal("dark-gray", page.Find("select.esri-widget").GetAttribute("value"));
         page.WaitForAssertion(() => Assert.Equal(new[] { "Bridges" }, page.FindAll("button.feature-button:not(.active)").Select(b => b.TextContent)));
+        // The MP Values switch is not saved: it is on again on each visit.
+        Assert.True(state.MilepostValuesVisible);
     }
 
     [Fact]

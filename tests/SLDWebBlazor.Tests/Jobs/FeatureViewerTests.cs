@@ -3,6 +3,7 @@ using System.Text.Json;
 using Bunit;
 using Microsoft.JSInterop;
 using SLDWebBlazor.Client.Dtos;
+using SLDWebBlazor.Client.Pages;
 using SLDWebBlazor.Client.Services;
 using SLDWebBlazor.Client.Shared.FeatureViewer;
 using SLDWebBlazor.Tests.Support;
@@ -12,8 +13,8 @@ using static SLDWebBlazor.Tests.Support.ClientContext;
 namespace SLDWebBlazor.Tests.Jobs;
 
 /// <summary>
-/// Jobs 7 and 8: the feature viewer as the Index page renders it, opened by the sheet's clicks
-/// through the helper FeatureViewer hands the page script.
+/// Jobs 7, 8 and 14: the feature viewer as the Index page renders it, opened by the sheet's clicks
+/// through the helper FeatureViewer hands the page script, and the standalone feature page.
 /// </summary>
 [Collection(nameof(StubServer))]
 public class FeatureViewerTests(StubServer server)
@@ -53,6 +54,33 @@ public class FeatureViewerTests(StubServer server)
         Assert.Equal(0.375m, state.SelectedSegment.MpStart);
         Assert.Equal(new object?[] { "00000901__", 0.375m, 1 }, ctx.Calls("SiteComponents.Utils.setDeepLink").Last());
         Assert.Equal(new object?[] { 1003L, "v4MMS_da_curb_dv", true, 0m, 0m, 5m }, ctx.Calls("SvgComponents.Features.hiliteFeature").Last());
+    }
+
+    [Fact]
+    public async Task Guiderail_viewer_moves_the_sheet_highlight_with_Next()
+    {
+        using var ctx = new ClientContext(server);
+        var state = ctx.Get<IApplicationState>();
+        var page = ctx.RenderIndexAt("00000901__", 0, 1);
+
+        await page.InvokeAsync(() => Helper(ctx).SetSelectedFeatureDetail("3001", "v4MMS_da_guiderail_dv"));
+        page.WaitForAssertion(() => Assert.Equal("Guiderail", page.Find(".featureCardTitle").TextContent));
+        Click(page, "button[title='Next']");
+        page.WaitForAssertion(() => Assert.Equal((3002, "v4MMS_da_guiderail_dv"), (state.SelectedFeatureDetail.FeatureDetailId, state.SelectedFeatureDetail.Type)));
+    }
+
+    [Fact]
+    public void Feature_page_shows_the_noise_barrier_and_Prior_at_the_route_start_says_so()
+    {
+        using var ctx = new ClientContext(server);
+        var routeStart = ctx.NextCall<bool>("BootstrapComponents.Modal.showMessageBox");
+        var page = ctx.Render<Feature>(p => p.Add(x => x.FeatureType, "noisewall").Add(x => x.Sri, "00000350__").Add(x => x.Id, 9004L));
+
+        page.WaitForAssertion(() => Assert.EndsWith("/00000350_00500.jpg/state/1", page.Find("#featureViewerImage").GetAttribute("src")));
+        Assert.Equal("Noise Barrier", page.Find(".featureCardTitle").TextContent);
+        // The page loads no segment list: the first noise barrier of the route is its start.
+        Click(page, "button[title='Prior']");
+        Assert.Equal(new object?[] { "Start of Route", "There are no more Noise Barrier features on this route." }, routeStart().Take(2));
     }
 
     [Fact]

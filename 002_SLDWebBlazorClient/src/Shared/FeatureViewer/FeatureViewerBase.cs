@@ -34,11 +34,13 @@ namespace SLDWebBlazor.Client.Shared.FeatureViewer
             feature = result.GetSuccessfulReturnValueOrDefault();
             if (feature == null)
             {
-                // The current segment is located by reference; if it is absent from Segments, the
-                // sequence is empty and the method returns default.
+                // The current segment is located by reference; if it is absent from Segments (or
+                // Segments is not loaded, as on the feature page), the sequence is empty and the
+                // method returns default.
+                var segments = AppState.Segments ?? Enumerable.Empty<SLDSegmentDto>();
                 var segmentEnumerable = next
-                    ? AppState.Segments.SkipWhile(item => item != AppState.SelectedSegment).Skip(1)
-                    : AppState.Segments.AsEnumerable().Reverse().SkipWhile(item => item != AppState.SelectedSegment).Skip(1);
+                    ? segments.SkipWhile(item => item != AppState.SelectedSegment).Skip(1)
+                    : segments.Reverse().SkipWhile(item => item != AppState.SelectedSegment).Skip(1);
                 if (!segmentEnumerable.Any()) return default;
                 SLDSegmentDto newSegment = null;
                 foreach (var segment in segmentEnumerable)

@@ -3,6 +3,7 @@ using SLDWebBlazor.Shared.Dtos;
 using Microsoft.AspNetCore.Components;
 using Microsoft.AspNetCore.Components.Rendering;
 using SLDWebBlazor.Client.Utils;
+using SLDWebBlazor.Shared.Utils;
 using Microsoft.AspNetCore.Components.Web;
 using System.Threading.Tasks;
 using SLDWebBlazor.Client.Services;
@@ -169,6 +170,8 @@ namespace SLDWebBlazor.Client.Shared.FeatureViewer
                 GuiderailFeatureImages = gfeatureImages.GetSuccessfulReturnValueOrDefault();
                 // Selects the first image, or null when the list is empty or failed to load.
                 AppState.SelectedFeatureImage = GuiderailFeatureImages?.FirstOrDefault();
+                var featureTypeKey = FeatureUtils.FeatureTypeNameMap.Single( pair => pair.Value == "Guiderail" ).Key;
+                AppState.SelectedFeatureDetail = new FeatureDetailDto { FeatureDetailId = Guiderail.GuiderailId, Type = featureTypeKey };
                 StateHasChanged();
             }
         }
