@@ -16,8 +16,8 @@ namespace SLDWebBlazor.Client.Pages
     {
         protected override void BuildRenderTree(Microsoft.AspNetCore.Components.Rendering.RenderTreeBuilder __builder)
         {
-            // The id comes from app state set in OnInitialized, which runs before the first
-            // render. The viewers take an int, so the long route id is narrowed here.
+            // The id comes from app state set in OnParametersSet, which runs before each render
+            // with new route values. The viewers take an int, so the long route id is narrowed here.
             var id = (int)AppState.SelectedFeatureDetail.FeatureDetailId;
             // Matching ignores case and surrounding spaces, so "Curb" and " curb " both select
             // CurbViewer.
@@ -125,7 +125,7 @@ namespace SLDWebBlazor.Client.Pages
         [Parameter]
         public long Id { get; set; }
 
-        protected override void OnInitialized()
+        protected override void OnParametersSet()
         {
             // A segment on the route alone, with decimal min and max as its bounds so the
             // selection spans every milepost of that route.
@@ -135,7 +135,7 @@ namespace SLDWebBlazor.Client.Pages
                 MpStart = decimal.MinValue,
                 MpEnd = decimal.MaxValue
             };
-            // Must be assigned here, before the first render, because BuildRenderTree reads its id
+            // Must be assigned here, before the render, because BuildRenderTree reads its id
             // unconditionally.
             var fd = new FeatureDetailDto
             {

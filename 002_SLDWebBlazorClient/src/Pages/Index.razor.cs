@@ -161,7 +161,7 @@ namespace SLDWebBlazor.Client.Pages
             Resizing = false;
         }
 
-        private async void GridResizeHorzMouseMove(MouseEventArgs e)
+        private async Task GridResizeHorzMouseMove(MouseEventArgs e)
         {
             if (!Resizing)
                 return;

@@ -32,7 +32,7 @@ namespace SLDWebBlazor.Client.Services
 
         /// <summary>
         /// Transport failures become a BadRequest response with no reason phrase, so callers cannot
-        /// tell them from a real 400 by status alone.
+        /// tell them from a real 400 by status alone; the exception is attached.
         /// </summary>
         public async Task<IRepositoryResponse<string>> GetStringResponseAsync(HttpRequestMessage request)
         {
@@ -54,19 +54,20 @@ namespace SLDWebBlazor.Client.Services
                 respProxy = new RepositoryResponse<string>
                 {
                     IsSuccessStatusCode = false,
-                    StatusCode = System.Net.HttpStatusCode.BadRequest
+                    StatusCode = System.Net.HttpStatusCode.BadRequest,
+                    Exception = e
                 };
             }
 
             if (respProxy.IsSuccessStatusCode)
             {
-                // Always reported as GET, whatever method the request message actually used, so
-                // POST callers from PostWithStringResponseAsync are logged as GET.
-                DefaultSuccessCallback?.Invoke(respProxy, HttpMethod.Get, request.RequestUri.AbsoluteUri, null);
+                // Reported with the method the request message used, so POST callers from
+                // PostWithStringResponseAsync are logged as POST.
+                DefaultSuccessCallback?.Invoke(respProxy, request.Method, request.RequestUri.AbsoluteUri, null);
             }
             else
             {
-                DefaultFailureCallback?.Invoke(respProxy, HttpMethod.Get, request.RequestUri.AbsoluteUri, null);
+                DefaultFailureCallback?.Invoke(respProxy, request.Method, request.RequestUri.AbsoluteUri, null);
             }
 
             return respProxy;
@@ -103,8 +104,8 @@ namespace SLDWebBlazor.Client.Services
         }
 
         /// <summary>
-        /// GetStringAsync throws on any non-success status, so every server error is flattened to
-        /// BadRequest and the body is lost.
+        /// A server error keeps its status and body; a transport failure becomes BadRequest with
+        /// the exception attached.
         /// </summary>
         public async Task<IRepositoryResponse<string>> GetStringResponseAsync(string uri)
         {
@@ -112,13 +113,14 @@ namespace SLDWebBlazor.Client.Services
 
             try
             {
-                var stringContent = await _http.GetStringAsync(uri);
+                var response = await _http.GetAsync(uri);
 
                 respProxy = new RepositoryResponse<string>
                 {
-                    IsSuccessStatusCode = true,
-                    ReturnValue = stringContent,
-                    StatusCode = System.Net.HttpStatusCode.OK
+                    IsSuccessStatusCode = response.IsSuccessStatusCode,
+                    ReturnValue = await response.Content.ReadAsStringAsync(),
+                    ReasonPhrase = response.ReasonPhrase,
+                    StatusCode = response.StatusCode
                 };
             }
             catch (Exception e)
@@ -126,7 +128,8 @@ namespace SLDWebBlazor.Client.Services
                 respProxy = new RepositoryResponse<string>
                 {
                     IsSuccessStatusCode = false,
-                    StatusCode = System.Net.HttpStatusCode.BadRequest
+                    StatusCode = System.Net.HttpStatusCode.BadRequest,
+                    Exception = e
                 };
             }
 

@@ -27,13 +27,15 @@ namespace SLDWebBlazor.Client.Services
         /// </summary>
         public Task ReInitialize(string diagKey)
         {
-            Initialized = InitializeAsync(diagKey);
+            Initialized = InitializeAsync(diagKey, Initialized);
             return Initialized;
         }
 
-        private async Task InitializeAsync(string diagKey)
+        private async Task InitializeAsync(string diagKey, Task previous = null)
         {
             var responseDiagnostics = await Repo.GetDiagnostics(diagKey);
+            // A reload writes after the load it replaced, so the older answer never overwrites it.
+            if (previous != null) await previous;
             // Null when the call failed.
             Diagnostics = responseDiagnostics.GetSuccessfulReturnValueOrDefault();
         }

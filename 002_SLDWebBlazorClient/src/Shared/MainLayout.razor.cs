@@ -12,12 +12,14 @@ public class MainLayout : LayoutComponentBase
     [Inject] private IJsMethods Js { get; set; }
     [Inject] private IApplicationState AppState { get; set; }
     [Inject] private IRepository Repo { get; set; }
+
+    private DotNetObjectReference<IApplicationState> _appStateReference;
     
     protected override void OnParametersSet()
     {
         // This runs on every parameter set and is not awaited, so JS always receives the AppState
-        // reference without the layout waiting for it.
-        _ = Js.Native.InvokeVoidAsync("SvgComponents.Map.setAppStateDotnetHelper", DotNetObjectReference.Create(AppState));
+        // reference without the layout waiting for it. The one reference is handed on each time.
+        _ = Js.Native.InvokeVoidAsync("SvgComponents.Map.setAppStateDotnetHelper", _appStateReference ??= DotNetObjectReference.Create(AppState));
         base.OnParametersSet();
     }
 

@@ -78,6 +78,46 @@ public class BrowseTests(StubServer server)
             page.FindAll("button.list-group-item").Select(b => b.TextContent)));
     }
 
+    [Fact]
+    public async Task Route_link_outside_the_filter_turns_it_off_and_opens_the_route()
+    {
+        using var ctx = new ClientContext(server);
+        var state = ctx.Get<IApplicationState>();
+        var page = ctx.Render<Index>();
+        string[] Options(int i) => page.FindAll("select")[i].QuerySelectorAll("option").Select(o => o.TextContent).ToArray();
+        Click(page, ".toolbar-container > div", "Filter");
+        page.WaitForAssertion(() => Assert.Equal(3, page.FindAll("select").Count));
+        await page.InvokeAsync(() => page.Find("input.filter-control").Change("Interstate"));
+        page.WaitForAssertion(() => Assert.Equal(new[] { "", "Interstate" }, Options(2)));
+        await page.InvokeAsync(() => page.FindAll("select")[2].Change("1"));
+        page.WaitForAssertion(() => Assert.Equal(4, page.FindAll("select").Count));
+        await page.InvokeAsync(() => page.FindAll("select")[3].Change("00000901__"));
+        page.WaitForAssertion(() => Assert.Equal("00000901__", state.SelectedSegment?.Sri));
+
+        // I-901's link to Route 350, a state highway, which the filter leaves out.
+        await page.InvokeAsync(() => FeatureViewerTests.Helper(ctx).OpenSheet("00000350__", 2.606m));
+        page.WaitForAssertion(() => Assert.Equal(("00000350__", 0m, 3m), (state.SelectedSegment?.Sri, state.SelectedSegment?.MpStart, state.SelectedSegment?.MpEnd)));
+        Assert.False(state.Filter.IsFiltering);
+        Assert.Equal(2, state.SelectedCategory.CategoryId);
+    }
+
+    [Fact]
+    public async Task Deep_link_to_a_route_whose_segments_fail_lists_none_and_the_next_route_opens_at_its_start()
+    {
+        using var ctx = new ClientContext(server, path => path.Contains("/Route/Segment/00000901__/"));
+        var state = ctx.Get<IApplicationState>();
+        ctx.Navigation.NavigateTo("00000901__/3.5/4");
+        var page = ctx.Render<Index>(p => p.Add(x => x.Sri, "00000901__").Add(x => x.MPStart, 3.5m).Add(x => x.Scale, 4));
+        page.WaitForAssertion(() => Assert.Equal("00000901__", state.SelectedRoad?.Sri));
+        Assert.Empty(Segments(page));
+        Assert.Null(state.SelectedSegment);
+
+        // The link's milepost went with the failed route: Route 350 opens at its first segment.
+        await page.InvokeAsync(() => page.Find("select").Change("2"));
+        Click(page, "button.list-group-item", "00000350__Route 350");
+        page.WaitForAssertion(() => Assert.Equal(new[] { "0.000 - 3.000 *", "3.000 - 5.000" }, Segments(page)));
+    }
+
     [Theory]
     [InlineData(2.5, 1, 2.25, 2.625)]
     [InlineData(9, 7, 3.0, 4.2)] // an unknown scale falls back to Scale4; past the end, the last sheet
@@ -144,6 +184,6 @@ public class BrowseTests(StubServer server)
     }
 
     /// <summary>What local storage hands back on the next start, written as UserConfig saves it.</summary>
-    private static void SaveSettings(ClientContext ctx, SettingsDto settings) =>
+    internal static void SaveSettings(ClientContext ctx, SettingsDto settings) =>
         ctx.JSInterop.Setup<string>("NativeMethods.getLocalStorageItem", "SLDSettings").SetResult(JsonSerializer.Serialize(settings));
 }

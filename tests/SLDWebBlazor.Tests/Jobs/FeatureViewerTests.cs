@@ -19,7 +19,7 @@ namespace SLDWebBlazor.Tests.Jobs;
 [Collection(nameof(StubServer))]
 public class FeatureViewerTests(StubServer server)
 {
-    private static FeatureViewer Helper(ClientContext ctx) =>
+    internal static FeatureViewer Helper(ClientContext ctx) =>
         ((DotNetObjectReference<FeatureViewer>)ctx.Calls("SvgComponents.Features.setFeatureDetailDotnetHelper").Last()[0]!).Value;
 
     [Fact]
@@ -67,6 +67,44 @@ public class FeatureViewerTests(StubServer server)
         page.WaitForAssertion(() => Assert.Equal("Guiderail", page.Find(".featureCardTitle").TextContent));
         Click(page, "button[title='Next']");
         page.WaitForAssertion(() => Assert.Equal((3002, "v4MMS_da_guiderail_dv"), (state.SelectedFeatureDetail.FeatureDetailId, state.SelectedFeatureDetail.Type)));
+    }
+
+    // The intersection of ramp 7031, and the photos of intersection 2002 (cluster 702, ramps
+    // 7021-7024), fail to load.
+    private static bool CurbRampFailures(string path) => path.EndsWith("/7031") || path.EndsWith("/CurbRamp/00000901__/702");
+
+    [Fact]
+    public async Task Curb_ramp_viewer_lists_the_ramps_and_Next_to_photos_that_fail_shows_nothing()
+    {
+        using var ctx = new ClientContext(server, CurbRampFailures);
+        var state = ctx.Get<IApplicationState>();
+        var page = ctx.RenderIndexAt("00000901__", 0, 4);
+
+        await page.InvokeAsync(() => Helper(ctx).SetSelectedFeatureDetail("7011", "da_curb_ramp"));
+        page.WaitForAssertion(() => Assert.Equal(3, page.FindAll("table.feature-grid tbody tr").Count));
+        Assert.Equal("Curb Ramp Intersection", page.Find(".featureCardTitle").TextContent);
+        Assert.Contains("Elm Street", page.Find(".feature-summary").TextContent);
+
+        // Next reaches intersection 2002: without its photos the viewer shows nothing and the
+        // sheet keeps the highlight.
+        Click(page, "button[title='Next']");
+        page.WaitForAssertion(() => Assert.Empty(page.FindAll(".featureCardTitle")));
+        Assert.Null(state.SelectedFeatureImage);
+        Assert.Equal(7011, state.SelectedFeatureDetail.FeatureDetailId);
+    }
+
+    [Theory]
+    [InlineData(7031L)]
+    [InlineData(7021L)]
+    public void Curb_ramp_page_shows_nothing_when_the_intersection_or_its_photos_fail_to_load(long id)
+    {
+        using var ctx = new ClientContext(server, CurbRampFailures);
+        var page = ctx.Render<Feature>(p => p.Add(x => x.FeatureType, "curbramp").Add(x => x.Sri, "00000901__").Add(x => x.Id, id));
+
+        // The viewer renders once before the load and once after it.
+        var viewer = page.FindComponent<CurbRampViewer>();
+        viewer.WaitForAssertion(() => Assert.Equal(2, viewer.RenderCount));
+        Assert.Empty(page.FindAll(".featureCardTitle"));
     }
 
     [Fact]

@@ -61,6 +61,47 @@ public class SelectorTests(StubServer server)
         Assert.Equal(defaults, Saved());
     }
 
+    private static AttributeOptionDto Landscape(int id) =>
+        new() { AttributeId = id, SheetLayoutType = "L", CarriageWay = id > 100 ? "Secondary" : "Primary" };
+
+    private static string SavedLandscape(ClientContext ctx) =>
+        string.Join(',', ctx.Get<IUserConfig>().Settings.SelectedLandscapeAttributes.Select(a => a.AttributeId));
+
+    [Fact]
+    public void Saved_attributes_one_of_which_is_gone_keep_their_secondary_rows()
+    {
+        using var ctx = new ClientContext(server);
+        var saved = new SettingsDto();
+        // Primary attribute 99 is no longer offered, so 14 primary rows stay for 15 slots.
+        foreach (var id in Enumerable.Range(1, 14).Append(99).Concat(Enumerable.Range(101, 5)))
+            saved.SelectedLandscapeAttributes.Add(Landscape(id));
+        BrowseTests.SaveSettings(ctx, saved);
+        var page = ctx.RenderIndexAt("00000901__", 0, 1);
+
+        page.WaitForAssertion(() => Assert.Equal(20, page.FindAll("#attributeOptionSelector select").Count));
+        Assert.Equal("1,2,3,4,5,6,7,8,9,10,11,12,13,14,101,102,103,104,105", SavedLandscape(ctx));
+    }
+
+    [Fact]
+    public async Task Failed_option_requests_leave_both_selectors_empty_and_the_saved_attributes_whole()
+    {
+        using var ctx = new ClientContext(server, path => path.EndsWith("/api/Feature") || path.EndsWith("/api/Feature/Attribute"));
+        var saved = new SettingsDto();
+        foreach (var id in Enumerable.Range(1, 15).Concat(Enumerable.Range(101, 5)))
+            saved.SelectedLandscapeAttributes.Add(Landscape(id));
+        BrowseTests.SaveSettings(ctx, saved);
+        var page = ctx.RenderIndexAt("00000901__", 0, 1);
+
+        // The sheet loads with the saved rows.
+        await page.InvokeAsync(() => page.Find("#sheetViewSvgContainerBuffer").TriggerEvent("onload", new Microsoft.AspNetCore.Components.Web.ProgressEventArgs()));
+        Assert.Contains("latts=1,2,3,4,5,6,7,8,9,10,11,12,13,14,15,101,102,103,104,105&",
+            Uri.UnescapeDataString(page.Find("#sheetViewSvgContainerBuffer").GetAttribute("data")!) + "&");
+        Assert.Contains(ctx.JSInterop.Invocations, i => i.Identifier == "SvgComponents.Utils.moveSVGFromBuffer");
+        Assert.Empty(page.FindAll("#attributeOptionSelector"));
+        Assert.Empty(page.FindAll("button.feature-button"));
+        Assert.Equal("1,2,3,4,5,6,7,8,9,10,11,12,13,14,15,101,102,103,104,105", SavedLandscape(ctx));
+    }
+
     [Fact]
     public async Task Feature_selector_defaults_clear_and_show_on_map()
     {

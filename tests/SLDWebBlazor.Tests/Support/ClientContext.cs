@@ -14,13 +14,14 @@ namespace SLDWebBlazor.Tests.Support;
 /// </summary>
 public class ClientContext : BunitContext
 {
-    public ClientContext(StubServer server)
+    /// <param name="fails">Picks the requests that fail, by path and query.</param>
+    public ClientContext(StubServer server, Func<string, bool>? fails = null)
     {
         JSInterop.Mode = JSRuntimeMode.Loose;
         // A ceiling for waits on a slow shared machine (bUnit's 1 s default is too tight there);
         // every wait ends as soon as its condition holds.
         DefaultWaitTimeout = TimeSpan.FromSeconds(10);
-        Services.AddSingleton(server.CreateApiClient());
+        Services.AddSingleton(server.CreateApiClient(fails));
         Services.AddSingleton<NavigationManager, SheetViewerNavigationManager>();
         SLDWebBlazor.Client.Program.ConfigureServices(Services);
     }

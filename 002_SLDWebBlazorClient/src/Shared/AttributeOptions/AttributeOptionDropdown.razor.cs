@@ -53,9 +53,10 @@ namespace SLDWebBlazor.Client.Shared.AttributeOptions
                     offset = attributes.Count(attribute => attribute.CarriageWay.StartsWith("P"));
                 }
 
-                // Slots beyond the stored list are ignored rather than appended, so the list
-                // length stays fixed.
-                if (SlotIndex + offset < attributes.Count)
+                // Slots beyond the stored rows of this carriageway are ignored rather than
+                // appended, so the list length stays fixed and a primary slot never writes over a
+                // secondary row.
+                if (SlotIndex < attributes.Count(attribute => attribute.CarriageWay.StartsWith(CarriageWay)))
                 {
                     attributes[SlotIndex + offset] = newAttribute;
                 }

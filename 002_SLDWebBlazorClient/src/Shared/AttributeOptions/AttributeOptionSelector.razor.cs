@@ -90,6 +90,9 @@ namespace SLDWebBlazor.Client.Shared.AttributeOptions
             // initialized before they are checked.
             var result = await Repo.GetAttributeOptions();
             AppState.Attributes = result.GetSuccessfulReturnValueOrDefault();
+            // Without attributes (the request failed) the saved selections are neither reset nor
+            // pruned, and the selector renders nothing.
+            if (AppState.Attributes == null) return;
             await UserConfig.Initialization;
             // Saved landscape selections are reset when their count differs from the slot total or
             // when any row belongs to another layout.

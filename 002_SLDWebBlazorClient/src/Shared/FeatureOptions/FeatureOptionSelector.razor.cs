@@ -166,8 +166,8 @@ public class FeatureOptionSelector : ComponentBase, IDisposable
     protected override async Task OnInitializedAsync()
     {
         // The feature options are fetched before waiting for user config, so that the defaults
-        // below can be based on this list.
-        var features = (await Repo.GetFeatureOptions()).GetSuccessfulReturnValueOrDefault();
+        // below can be based on this list. A failed request gives an empty list.
+        var features = (await Repo.GetFeatureOptions()).GetSuccessfulReturnValueOrDefault() ?? Enumerable.Empty<FeatureOptionDto>();
         await UserConfig.Initialization;
 
         // On first use, with no saved settings, every non-default feature is recorded as hidden.

@@ -68,9 +68,16 @@ namespace SLDWebBlazor.Client.Shared.FeatureViewer
             CurbRampImageFeatures = response.GetSuccessfulReturnValueOrDefault();
 
             // The first image of the new cluster becomes the selection, which drops any row picked
-            // at the previous intersection.
-            var newImage = CurbRampImageFeatures.FirstOrDefault();
+            // at the previous intersection. A cluster with no images, or whose images failed to
+            // load, selects none and keeps the id and the sheet highlight.
+            var newImage = CurbRampImageFeatures?.FirstOrDefault();
             AppState.SelectedFeatureImage = newImage;
+            if (newImage == null)
+            {
+                StateHasChanged();
+                return;
+            }
+
             // Assigning the parameter here does not rerun OnParametersSetAsync. It only keeps the
             // id in step with the selected image.
             CurbRampId = newImage.CurbRampId;
@@ -122,20 +129,22 @@ namespace SLDWebBlazor.Client.Shared.FeatureViewer
         {
             var curbRampResponse = await Repo.GetCurbRampIntersection(AppState.SelectedSegment, CurbRampId);
             CurbRampIntersection = curbRampResponse.GetSuccessfulReturnValueOrDefault();
+            // An intersection that failed to load has no cluster to ask for images, and renders nothing.
+            if (CurbRampIntersection == null) return;
 
             var response = 
                 await Repo.GetCurbRampFeatureImages(CurbRampIntersection.ClusterId, AppState.SelectedSegment.Sri);
             CurbRampImageFeatures = response.GetSuccessfulReturnValueOrDefault();
 
-            var newImage = CurbRampImageFeatures.FirstOrDefault();
+            var newImage = CurbRampImageFeatures?.FirstOrDefault();
             AppState.SelectedFeatureImage = newImage;
         }
 
         protected override void BuildRenderTree(Microsoft.AspNetCore.Components.Rendering.RenderTreeBuilder __builder)
         {
-            // Nothing renders until the image list has a non-null value, so the first render
-            // before loading finishes is empty.
-            if (CurbRampImageFeatures is null)
+            // Nothing renders until the intersection and its image list have non-null values, so
+            // the first render before loading finishes is empty.
+            if (CurbRampIntersection is null || CurbRampImageFeatures is null)
             {
                 return;
             }

@@ -12,6 +12,7 @@ namespace SLDWebBlazor.Client.Shared.FeatureViewer;
 public partial class FeatureViewer : IDisposable
 {
     private IEnumerable<PropertyInfo> _genericFeatureProperties;
+    private DotNetObjectReference<FeatureViewer> _dotNetHelper;
 
     [Parameter] public EventCallback<Microsoft.AspNetCore.Components.Web.MouseEventArgs> GridResizeHorzMouseMove { get; set; }
     [Parameter] public EventCallback<Microsoft.AspNetCore.Components.Web.PointerEventArgs> StartGridResizeHorz { get; set; }
@@ -118,11 +119,12 @@ public partial class FeatureViewer : IDisposable
         AppState.SelectedFeatureDetailChanged += OnAppStateChanged;
         // Hands JavaScript a reference to this component so it can call the JSInvokable methods
         // above.
-        Js.Native.InvokeVoidAsync("SvgComponents.Features.setFeatureDetailDotnetHelper", DotNetObjectReference.Create(this));
+        Js.Native.InvokeVoidAsync("SvgComponents.Features.setFeatureDetailDotnetHelper", _dotNetHelper = DotNetObjectReference.Create(this));
     }
     public void Dispose()
     {
         AppState.SelectedFeatureDetailChanged -= OnAppStateChanged;
+        _dotNetHelper?.Dispose();
     }
 
     private void OnAppStateChanged(object? sender, EventArgs e) => StateHasChanged();

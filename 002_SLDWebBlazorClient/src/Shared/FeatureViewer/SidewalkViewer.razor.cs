@@ -75,8 +75,8 @@ namespace SLDWebBlazor.Client.Shared.FeatureViewer
                 body.CloseElement();
                 body.CloseElement();
 
-                // This row is added as text content, so whatever markup the helper returns is
-                // escaped and not parsed as HTML.
+                // The helper returns a MarkupString, which this AddContent overload adds as
+                // markup, so the row is parsed as a table row.
                 body.AddContent(30, Sidewalk.LatLongTableRowHtml());
 
                 body.CloseElement();

@@ -72,9 +72,11 @@ public partial class SheetSelector : IDisposable
         if (currentSegment != null)
         {
             // Picks the segment whose start is nearest the old start, skipping one with the same
-            // start and end. For an old segment 2.0–4.0 and new starts 0.0, 3.0 and 6.0, the
-            // distances are 2.0, 1.0 and 4.0, so 3.0 is chosen.
-            var newSegment = AppState.Segments!
+            // start and end: segment equality ignores the scale, so selecting it would not reload
+            // the sheet. For an old segment 2.0–4.0 and new starts 0.0, 3.0 and 6.0, the
+            // distances are 2.0, 1.0 and 4.0, so 3.0 is chosen. No list, when the request fails,
+            // selects none.
+            var newSegment = AppState.Segments?
                 .OrderBy(v1 => Math.Abs(currentSegment.MpStart - v1.MpStart))
                 .FirstOrDefault(v2 => v2.MpStart != currentSegment.MpStart || v2.MpEnd != currentSegment.MpEnd);
             AppState.SelectedSegment = newSegment;
@@ -110,7 +112,9 @@ public partial class SheetSelector : IDisposable
             try
             {
                 AppState.Filter.IsFiltering = false;
-                var res = await Repo!.GetQuickSearchCategories(AppState.Filter, AppState.SelectedScale);
+                // The full list, as OnIsFilteringChanged loads it, since the target's category may
+                // lie outside the filter.
+                var res = await Repo!.GetCategories();
                 AppState.Categories = res.GetSuccessfulReturnValueOrDefault()?.ToList().AsReadOnly();
             }
             finally
@@ -192,16 +196,16 @@ public partial class SheetSelector : IDisposable
                 ? await Repo!.GetQuickSearchSegments(AppState.Filter, AppState.SelectedRoad!.Sri, AppState.SelectedScale)
                 : await Repo!.GetSegments(AppState.SelectedRoad!.Sri, AppState.SelectedScale);
         AppState.Segments = response.GetSuccessfulReturnValueOrDefault()?.ToList().AsReadOnly();
-        // Needs an exact start match; if none matches, no segment is selected. Without a pending
-        // milepost the first segment is taken.
+        // Needs an exact start match; if none matches, or the list failed to load, no segment is
+        // selected. Without a pending milepost the first segment is taken.
         if (MPStart != null)
         {
-            AppState.SelectedSegment = AppState.Segments.FirstOrDefault(v1 => v1.MpStart == MPStart.GetValueOrDefault());
+            AppState.SelectedSegment = AppState.Segments?.FirstOrDefault(v1 => v1.MpStart == MPStart.GetValueOrDefault());
             MPStart = null;
         }
         else
         {
-            AppState.SelectedSegment = AppState.Segments.FirstOrDefault();
+            AppState.SelectedSegment = AppState.Segments?.FirstOrDefault();
         }
         StateHasChanged();
     }

@@ -25,6 +25,7 @@ namespace SLDWebBlazor.Client.Shared.SheetViewer
         private string Unit { get; set; } = "Miles";
         private GeoLocateAddressDto GeoLocateAddress = new();
         private GeoLocateType LocateType { get; set; } = GeoLocateType.LatLong;
+        private DotNetObjectReference<GeoLocator> _dotNetHelper;
 
         [JSInvokable]
         public void OnMapMouseClick(decimal lat, decimal lon)
@@ -210,7 +211,7 @@ namespace SLDWebBlazor.Client.Shared.SheetViewer
 
             // This registers the component with the map script so that map clicks call
             // OnMapMouseClick.
-            Js.Native.InvokeVoidAsync("SvgComponents.Map.setLatLonDotnetHelper", DotNetObjectReference.Create(this));
+            Js.Native.InvokeVoidAsync("SvgComponents.Map.setLatLonDotnetHelper", _dotNetHelper = DotNetObjectReference.Create(this));
             await base.OnInitializedAsync();
         }
 
@@ -230,6 +231,7 @@ namespace SLDWebBlazor.Client.Shared.SheetViewer
             AppState.MapLoaded -= OnMapLoaded;
             AppState.SheetLoaded -= OnSheetLoaded;
             AppState.SelectedSegmentChanged -= OnSelectedSegmentChanged;
+            _dotNetHelper?.Dispose();
         }
     }
 }
