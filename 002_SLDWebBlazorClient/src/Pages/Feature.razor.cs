@@ -17,7 +17,8 @@ namespace SLDWebBlazor.Client.Pages
         protected override void BuildRenderTree(Microsoft.AspNetCore.Components.Rendering.RenderTreeBuilder __builder)
         {
             // The id comes from app state set in OnParametersSet, which runs before each render
-            // with new route values. The viewers take an int, so the long route id is narrowed here.
+            // with new route values. The viewers take an int, so the long route id is narrowed
+            // here.
             var id = (int)AppState.SelectedFeatureDetail.FeatureDetailId;
             // Matching ignores case and surrounding spaces, so "Curb" and " curb " both select
             // CurbViewer.

@@ -129,7 +129,8 @@ namespace SLDWebBlazor.Client.Shared.FeatureViewer
         {
             var curbRampResponse = await Repo.GetCurbRampIntersection(AppState.SelectedSegment, CurbRampId);
             CurbRampIntersection = curbRampResponse.GetSuccessfulReturnValueOrDefault();
-            // An intersection that failed to load has no cluster to ask for images, and renders nothing.
+            // An intersection that failed to load has no cluster to ask for images, and renders
+            // nothing.
             if (CurbRampIntersection == null) return;
 
             var response = 
