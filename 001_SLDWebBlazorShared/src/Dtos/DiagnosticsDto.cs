@@ -11,7 +11,7 @@ namespace SLDWebBlazor.Shared.Dtos
         public string ConnectionString { get; set; }
         public DateTime? LastRefresh { get; set; }
         public string Environment { get; set; }
-        public RuntimePlatformDTO RuntimePlatform { get; set; }
+        public RuntimePlatformDto RuntimePlatform { get; set; }
         public bool DEBUG { get; set; }
     }
 }

@@ -2,7 +2,7 @@ namespace SLDWebBlazor.Shared.Dtos {
   /// <summary>
   /// Describes the host operating system, architecture and runtime, all as strings.
   /// </summary>
-  public class RuntimePlatformDTO {
+  public class RuntimePlatformDto {
     public string OsPlatform { get; set; }
     public string OsArchitecture { get; set; }
     public string ProcessArchitecture { get; set; }

@@ -248,10 +248,10 @@ public class ApplicationState : IApplicationState
             if (_milepostValuesVisible == value)
                 return;
             _milepostValuesVisible = value;
-            MilepostValuesVisibiltyChanged?.Invoke(this, EventArgs.Empty);
+            MilepostValuesVisibilityChanged?.Invoke(this, EventArgs.Empty);
         }
     }
-    public event EventHandler MilepostValuesVisibiltyChanged;
+    public event EventHandler MilepostValuesVisibilityChanged;
 
     public UserDto User
     {

@@ -108,7 +108,7 @@ public interface IApplicationState
 
     bool MilepostValuesVisible { get; set; }
 
-    event EventHandler MilepostValuesVisibiltyChanged;
+    event EventHandler MilepostValuesVisibilityChanged;
 
     /// <summary>
     /// Raised through RaiseNavigateToNewSegment so that any component can ask for navigation

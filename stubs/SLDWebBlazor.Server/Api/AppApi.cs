@@ -33,7 +33,7 @@ public static class AppApi
                 LastRefresh = loaded ? store.Data.Network.Refreshed : null,
                 Environment = environment.EnvironmentName,
                 ConnectionString = string.Equals(key?.Trim(), System.Environment.MachineName, StringComparison.OrdinalIgnoreCase) ? store.Folder : null,
-                RuntimePlatform = new RuntimePlatformDTO
+                RuntimePlatform = new RuntimePlatformDto
                 {
                     OsPlatform = RuntimeInformation.OSDescription,
                     OsArchitecture = RuntimeInformation.OSArchitecture.ToString(),

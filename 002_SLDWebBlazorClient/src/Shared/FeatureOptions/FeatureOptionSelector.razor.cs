@@ -198,14 +198,14 @@ public class FeatureOptionSelector : ComponentBase, IDisposable
     /// </summary>
     protected override void OnInitialized()
     {
-        AppState.MilepostValuesVisibiltyChanged += OnMilepostValuesVisibilityChanged;
+        AppState.MilepostValuesVisibilityChanged += OnMilepostValuesVisibilityChanged;
         AppState.FeatureSelectorVisibilityChanged += OnFeatureSelectorVisibilityChanged;
         AppState.SheetLoaded += OnSheetLoaded;
     }
 
     public void Dispose()
     {
-        AppState.MilepostValuesVisibiltyChanged -= OnMilepostValuesVisibilityChanged;
+        AppState.MilepostValuesVisibilityChanged -= OnMilepostValuesVisibilityChanged;
         AppState.FeatureSelectorVisibilityChanged -= OnFeatureSelectorVisibilityChanged;
         AppState.SheetLoaded -= OnSheetLoaded;
     }

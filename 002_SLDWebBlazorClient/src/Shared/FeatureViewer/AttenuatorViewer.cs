@@ -80,10 +80,10 @@ public class AttenuatorViewer : FeatureViewerBase<AttenuatorDto>, IDisposable
 
         // The image is fetched for the new id before anything is published to the shared state.
         // This way the selected image and the selected detail always describe the same attenuator.
-        var attenutorFeatureImageResponse = await Repo.GetAttenuatorFeatureImage(AttenuatorId, AppState.SelectedSegment.Sri);
+        var attenuatorFeatureImageResponse = await Repo.GetAttenuatorFeatureImage(AttenuatorId, AppState.SelectedSegment.Sri);
         // A failed response yields null here. The view then renders nothing until another
         // attenuator loads.
-        AttenuatorFeatureImage = attenutorFeatureImageResponse.GetSuccessfulReturnValueOrDefault();
+        AttenuatorFeatureImage = attenuatorFeatureImageResponse.GetSuccessfulReturnValueOrDefault();
         AppState.SelectedFeatureImage = AttenuatorFeatureImage;
 
         // Single throws if the map holds no entry, or more than one entry, whose value is
@@ -113,8 +113,8 @@ public class AttenuatorViewer : FeatureViewerBase<AttenuatorDto>, IDisposable
         var attenuatorResponse = await Repo.GetAttenuator(AppState.SelectedSegment, AttenuatorId);
         Attenuator = attenuatorResponse.GetSuccessfulReturnValueOrDefault();
 
-        var attenutorFeatureImageResponse = await Repo.GetAttenuatorFeatureImage(AttenuatorId, AppState.SelectedSegment.Sri);
-        AttenuatorFeatureImage = attenutorFeatureImageResponse.GetSuccessfulReturnValueOrDefault();
+        var attenuatorFeatureImageResponse = await Repo.GetAttenuatorFeatureImage(AttenuatorId, AppState.SelectedSegment.Sri);
+        AttenuatorFeatureImage = attenuatorFeatureImageResponse.GetSuccessfulReturnValueOrDefault();
         AppState.SelectedFeatureImage = AttenuatorFeatureImage;
     }
 

@@ -29,7 +29,7 @@ public partial class SheetSelector : IDisposable
 
     #endregion
 
-    private MarkupString GeRoadButtonText(SLDRoadDto road)
+    private MarkupString GetRoadButtonText(SLDRoadDto road)
     {
         // MarkupString renders raw HTML, so both values are encoded and only the line break is
         // markup.
