@@ -34,14 +34,14 @@ namespace SLDWebBlazor.Client
         /// component injecting IApplicationState or IUserConfig shares one instance and sees the
         /// same state.
         /// </summary>
-        public static void ConfigureServices(IServiceCollection Services)
+        public static void ConfigureServices(IServiceCollection services)
         {
-            Services.AddScoped<IRepository, Repository>();
-            Services.AddScoped<IRepositoryResponseService, RepositoryHttpResponseService>();
-            Services.AddScoped<IApplicationState, ApplicationState>();
-            Services.AddScoped<IJsMethods, JsMethods>();
-            Services.AddScoped<IUserConfig, UserConfig>();
-            Services.AddScoped<IServerState, ServerState>();
+            services.AddScoped<IRepository, Repository>();
+            services.AddScoped<IRepositoryResponseService, RepositoryHttpResponseService>();
+            services.AddScoped<IApplicationState, ApplicationState>();
+            services.AddScoped<IJsMethods, JsMethods>();
+            services.AddScoped<IUserConfig, UserConfig>();
+            services.AddScoped<IServerState, ServerState>();
         }
     }
 

@@ -150,8 +150,8 @@ namespace SLDWebBlazor.Client.Pages
         {
             Js.Native.SetPointerCapture("#divFeatureViewerGridResizeHorz", e.PointerId);
             Resizing = true;
-            string w = await Js.Native.GetComputedStyleValue("#featureViewerColumn", "width");
-            FeatureViewerPixelWidth = double.Parse(w.Replace("px", ""));
+            string cssWidth = await Js.Native.GetComputedStyleValue("#featureViewerColumn", "width");
+            FeatureViewerPixelWidth = double.Parse(cssWidth.Replace("px", ""));
             ScreenX = e.ScreenX;
         }
 
@@ -172,8 +172,8 @@ namespace SLDWebBlazor.Client.Pages
             if (Math.Abs(delta) < 5)
                 return;
 
-            string w = await Js.Native.GetComputedStyleValue("#sheetViewerColumn", "width");
-            double width = double.Parse(w.Replace("px", ""));
+            string cssWidth = await Js.Native.GetComputedStyleValue("#sheetViewerColumn", "width");
+            double width = double.Parse(cssWidth.Replace("px", ""));
             // Skips a step that would leave the sheet column under 250px. With the sheet at 260
             // and delta 20, 240 is rejected.
             if (width - delta < 250)
@@ -198,18 +198,18 @@ namespace SLDWebBlazor.Client.Pages
         {
             get
             {
-                string pdvCol1Width = "1fr"; // Sheet content
-                string pdvCol2Width = FeatureViewerCssWidth; // Feature viewer
-                string pdvCol3Width = "min-content"; // Attribute selector
-                string pdvCol4Width = "min-content"; // Feature selector
+                string sheetColumnWidth = "1fr";
+                string featureViewerColumnWidth = FeatureViewerCssWidth;
+                string attributeSelectorColumnWidth = "min-content";
+                string featureSelectorColumnWidth = "min-content";
 
                 if (AppState.SelectedFeatureDetail == null)
-                    pdvCol2Width = "0";
+                    featureViewerColumnWidth = "0";
                 if (!AppState.FeatureSelectorVisible)
-                    pdvCol4Width = "0";
+                    featureSelectorColumnWidth = "0";
                 if (!AppState.AttributeSelectorVisible)
-                    pdvCol3Width = "0";
-                return $"{pdvCol1Width} {pdvCol2Width} {pdvCol3Width} {pdvCol4Width}";
+                    attributeSelectorColumnWidth = "0";
+                return $"{sheetColumnWidth} {featureViewerColumnWidth} {attributeSelectorColumnWidth} {featureSelectorColumnWidth}";
             }
         }
 

@@ -94,11 +94,11 @@ public interface IRepository
     Task<IRepositoryResponse<CurbRampIntersectionDto>> GetLastCurbRampIntersection(SLDSegmentDto segment, CurbRampIntersectionDto curbRampIntersection);
 
     /// <summary>
-    /// Gets the feature images for a curb ramp.
+    /// Gets the feature images for a curb ramp cluster.
     /// </summary>
-    /// <param name="curbRampIntersectionId">The curb ramp id.</param>
+    /// <param name="clusterId">The curb ramp cluster id.</param>
     /// <param name="sri">The sri.</param>
-    Task<IRepositoryResponse<IEnumerable<CurbRampFeatureImageDto>>> GetCurbRampFeatureImages(long curbRampIntersectionId, string sri);
+    Task<IRepositoryResponse<IEnumerable<CurbRampFeatureImageDto>>> GetCurbRampFeatureImages(long clusterId, string sri);
 
     Task<IRepositoryResponse<GuiderailDto>> GetGuiderail(SLDSegmentDto segment, long guiderailId);
 

@@ -47,7 +47,7 @@ public class HeaderLayout : ComponentBase, IDisposable
     /// <summary>
     /// A null county name requests the statewide report. The report opens in a new tab.
     /// </summary>
-    private void OnStatewideMileageReportClick(string countyName)
+    private void OnMileageReportClick(string countyName)
     {
         Js.Native.WindowOpen(Repo.GetMileageReportApiUrl(countyName, Format), "_blank");
     }
@@ -209,7 +209,7 @@ public class HeaderLayout : ComponentBase, IDisposable
         builder.AddAttribute(73, "class", "dropdown-item");
         builder.AddAttribute(74, "href", "#");
         // Null selects the statewide report.
-        builder.AddAttribute(75, "onclick", EventCallback.Factory.Create<MouseEventArgs>(this, () => OnStatewideMileageReportClick(null)));
+        builder.AddAttribute(75, "onclick", EventCallback.Factory.Create<MouseEventArgs>(this, () => OnMileageReportClick(null)));
         builder.AddContent(76, "Statewide Mileage");
         builder.CloseElement();
 
@@ -221,7 +221,7 @@ public class HeaderLayout : ComponentBase, IDisposable
             builder.AddAttribute(78, "class", "dropdown-item");
             builder.AddAttribute(79, "href", "#");
             // The foreach variable is fresh on each pass, so each link captures its own county.
-            builder.AddAttribute(80, "onclick", EventCallback.Factory.Create<MouseEventArgs>(this, () => OnStatewideMileageReportClick(county.Name)));
+            builder.AddAttribute(80, "onclick", EventCallback.Factory.Create<MouseEventArgs>(this, () => OnMileageReportClick(county.Name)));
             builder.AddContent(81, county.Name);
             builder.AddContent(82, " County");
             builder.CloseElement();

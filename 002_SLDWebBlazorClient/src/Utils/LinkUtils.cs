@@ -16,7 +16,7 @@ public static class LinkUtils
     }
     // ReSharper restore InconsistentNaming
     
-    public static string GetAppBaseUri(SldApp app, IServerState serverState, NavigationManager NavMgr)
+    public static string GetAppBaseUri(SldApp app, IServerState serverState, NavigationManager navigationManager)
     {
         // Get the current call and our destination
         var current = SldApp.SheetViewer;
@@ -34,7 +34,7 @@ public static class LinkUtils
             nextAppPath = $"VideoLog/{nextAppPath}";
 
         // Replace in the appropriate app name in the URI
-        var uri = NavMgr.BaseUri.Replace(currentAppPath, nextAppPath);
+        var uri = navigationManager.BaseUri.Replace(currentAppPath, nextAppPath);
         
         // If a linked localhost app, replace those as well
         if (serverState.Diagnostics?.DEBUG == true)

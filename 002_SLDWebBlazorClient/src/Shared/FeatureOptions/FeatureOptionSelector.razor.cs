@@ -74,16 +74,16 @@ public class FeatureOptionSelector : ComponentBase, IDisposable
     {
         // This assigns to the properties, so each button's PropertyChanged handler runs. That
         // handler updates the hidden-feature settings and map layers for every feature reset here.
-        foreach (var v in AppState.Features)
-            (v.IsVisible, v.PlotMapGps) = (FeatureUtils.DefaultFeatureIds.Contains(v.FeatureId), false);
+        foreach (var feature in AppState.Features)
+            (feature.IsVisible, feature.PlotMapGps) = (FeatureUtils.DefaultFeatureIds.Contains(feature.FeatureId), false);
         AppState.MilepostValuesVisible = true;
         StateHasChanged();
     }
 
     private void Clear()
     {
-        foreach (var v in AppState.Features)
-            (v.IsVisible, v.PlotMapGps) = (false, false);
+        foreach (var feature in AppState.Features)
+            (feature.IsVisible, feature.PlotMapGps) = (false, false);
         StateHasChanged();
     }
 
@@ -91,7 +91,7 @@ public class FeatureOptionSelector : ComponentBase, IDisposable
     {
         // Only features with a known layer name get a map layer. Any other id gives null and
         // returns without touching the map.
-        var (xmlns, color) = feature.FeatureId switch
+        var (layerName, color) = feature.FeatureId switch
         {
             "curb" => ("v4MMS_da_curb_dv", "#70A3CC"),
             "curb_ramp_left" or "curb_ramp_right" => ("da_" + feature.FeatureId, "#FFA500"),
@@ -105,22 +105,22 @@ public class FeatureOptionSelector : ComponentBase, IDisposable
             "sign" => ("v4MMS_da_sign", "#00ff00"),
             _ => ((string?)null, (string?)null)
         };
-        if (xmlns == null)
+        if (layerName == null)
             return;
         // A layer is plotted only when the feature is both visible and marked for the map. In
         // every other case the existing layer is removed.
         if (feature.IsVisible && feature.PlotMapGps)
         {
             // Assumes a segment is selected. If SelectedSegment is null here, this throws.
-            var features = await Repo.GetFeatureGps(xmlns, AppState.SelectedSegment!.Sri, AppState.SelectedSegment.MpStart, AppState.SelectedSegment.MpEnd);
+            var features = await Repo.GetFeatureGps(layerName, AppState.SelectedSegment!.Sri, AppState.SelectedSegment.MpStart, AppState.SelectedSegment.MpEnd);
             // An empty result removes any old layer, so no stale points stay on the map.
             if (features.Any())
-                await Js.Site.LoadFeatureLayer(features, xmlns, color);
+                await Js.Site.LoadFeatureLayer(features, layerName, color);
             else
-                await Js.Site.RemoveFeatureLayer(xmlns);
+                await Js.Site.RemoveFeatureLayer(layerName);
         }
         else
-            await Js.Site.RemoveFeatureLayer(xmlns);
+            await Js.Site.RemoveFeatureLayer(layerName);
 
         // Re-applies the highlight on the selected feature image after layers change, because
         // loading or removing a layer runs before it.

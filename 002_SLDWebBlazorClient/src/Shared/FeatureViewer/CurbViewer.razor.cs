@@ -125,16 +125,16 @@ namespace SLDWebBlazor.Client.Shared.FeatureViewer
             // CurbId is kept in step with Curb because the image request and the feature detail id
             // both use it.
             CurbId = Curb.CurbId;
-            var curbImage = await Repo.GetCurbFeatureImage(CurbId, AppState.SelectedSegment.Sri);
-            CurbFeatureImage = curbImage.GetSuccessfulReturnValueOrDefault();
+            var curbImageResponse = await Repo.GetCurbFeatureImage(CurbId, AppState.SelectedSegment.Sri);
+            CurbFeatureImage = curbImageResponse.GetSuccessfulReturnValueOrDefault();
             AppState.SelectedFeatureImage = CurbFeatureImage;
             // Single throws unless the map holds exactly one entry whose value is "Curb".
-            var fdt = FeatureUtils.FeatureTypeNameMap
-                .Single(v1 => v1.Value == nameof(Curb)).Key;
+            var featureType = FeatureUtils.FeatureTypeNameMap
+                .Single(v1 => v1.Value == "Curb").Key;
             AppState.SelectedFeatureDetail = new FeatureDetailDto
             {
                 FeatureDetailId = CurbId,
-                Type = fdt
+                Type = featureType
             };
             // The click handler returns at the first await, so the render it triggers comes too
             // early. This explicit call shows the new curb.
@@ -172,8 +172,8 @@ namespace SLDWebBlazor.Client.Shared.FeatureViewer
         {
             var response = await Repo.GetCurb(AppState.SelectedSegment, CurbId);
             Curb = response.GetSuccessfulReturnValueOrDefault();
-            var curbImage = await Repo.GetCurbFeatureImage(CurbId, AppState.SelectedSegment.Sri);
-            CurbFeatureImage = curbImage.GetSuccessfulReturnValueOrDefault();
+            var curbImageResponse = await Repo.GetCurbFeatureImage(CurbId, AppState.SelectedSegment.Sri);
+            CurbFeatureImage = curbImageResponse.GetSuccessfulReturnValueOrDefault();
             AppState.SelectedFeatureImage = CurbFeatureImage;
         }
 

@@ -21,11 +21,10 @@ public partial class FeatureViewer : IDisposable
     [JSInvokable]
     public void SetSelectedFeatureDetail(string id, string type)
     {
-        // A malformed id leaves x at 0, so the selected detail gets FeatureDetailId 0 rather than
-        // an error.
-        long.TryParse(id, out long x);
-        var detail = new FeatureDetailDto { FeatureDetailId = x, Type = type };
-        AppState.SelectedFeatureDetail = detail;
+        // A malformed id leaves featureDetailId at 0, so the selected detail gets FeatureDetailId 0
+        // rather than an error.
+        long.TryParse(id, out long featureDetailId);
+        AppState.SelectedFeatureDetail = new FeatureDetailDto { FeatureDetailId = featureDetailId, Type = type };
     }
 
     [JSInvokable]
@@ -35,8 +34,8 @@ public partial class FeatureViewer : IDisposable
 
         // A malformed id parses to 0 and is still sent to the repository, so it returns whatever
         // feature has id 0 or nothing.
-        int.TryParse(id, out int x);
-        var generic = (await Repo.GetGenericFeature(type, x)).GetSuccessfulReturnValueOrDefault();
+        int.TryParse(id, out int featureId);
+        var generic = (await Repo.GetGenericFeature(type, featureId)).GetSuccessfulReturnValueOrDefault();
         // Returning null lets the JavaScript caller skip the popup when the lookup fails.
         if (generic is null)
         {
@@ -49,25 +48,25 @@ public partial class FeatureViewer : IDisposable
         // actually has.
         foreach (var property in GenericFeatureProperties)
         {
-            string prop = property.Name;
+            string label = property.Name;
             var value = property.GetValue(generic);
             if (value is not null)
             {
                 // LatStart becomes the single "Lat, Long" row because LonStart, LatEnd and LonEnd
                 // are filtered out of the property list.
-                prop =
-                    prop.Equals("MpStart") ? "Mp Start" :
-                    prop.Equals("MpEnd") ? "Mp End" :
-                    prop.Equals("InventoryDate") ? "Inventory Date" :
-                    prop.Equals("InventoryCrew") ? "Inventory Crew" :
-                    prop.Equals("DeviceType") ? "Device Type" :
-                    prop.Equals("MountingType") ? "Mounting Type" :
-                    prop.Equals("GroundTreatment") ? "Ground Treatment" :
-                    prop.Equals("LocalConnection") ? "Local Connection" :
-                    prop.Equals("LatStart") ? "Lat, Long" :
-                    prop;
+                label =
+                    label.Equals("MpStart") ? "Mp Start" :
+                    label.Equals("MpEnd") ? "Mp End" :
+                    label.Equals("InventoryDate") ? "Inventory Date" :
+                    label.Equals("InventoryCrew") ? "Inventory Crew" :
+                    label.Equals("DeviceType") ? "Device Type" :
+                    label.Equals("MountingType") ? "Mounting Type" :
+                    label.Equals("GroundTreatment") ? "Ground Treatment" :
+                    label.Equals("LocalConnection") ? "Local Connection" :
+                    label.Equals("LatStart") ? "Lat, Long" :
+                    label;
 
-                if (prop.Equals("Lat, Long"))
+                if (label.Equals("Lat, Long"))
                 {
                     var link = generic.GetGoogleLink();
                     value = $"<a href='{WebUtility.HtmlEncode(link)}' target='_blank'>{WebUtility.HtmlEncode($"{generic.LatStart}, {generic.LonStart}")}</a>";
@@ -78,7 +77,7 @@ public partial class FeatureViewer : IDisposable
                     // labels come from property names, so they are not encoded.
                     value = WebUtility.HtmlEncode(value.ToString());
                 }
-                rows.Add($"<tr><td style='padding-right:15px;'>{prop}</td><td>{value}</td></tr>");
+                rows.Add($"<tr><td style='padding-right:15px;'>{label}</td><td>{value}</td></tr>");
             }
         }
 
@@ -87,8 +86,7 @@ public partial class FeatureViewer : IDisposable
         var table = string.Join(null, rows);
 
         var html = new FeatureHtmlDto { Table = table, Title = generic.TableName };
-        string output = JsonSerializer.Serialize(html);
-        return output;
+        return JsonSerializer.Serialize(html);
     }
 
     [JSInvokable]

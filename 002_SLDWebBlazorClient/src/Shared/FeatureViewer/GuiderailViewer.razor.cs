@@ -166,8 +166,8 @@ namespace SLDWebBlazor.Client.Shared.FeatureViewer
                 // Keeps GuiderailId in step with the displayed guiderail, because the image lookup
                 // below uses it.
                 GuiderailId = Guiderail.GuiderailId;
-                var gfeatureImages = await Repo.GetGuiderailFeatureImages( GuiderailId, AppState.SelectedSegment.Sri );
-                GuiderailFeatureImages = gfeatureImages.GetSuccessfulReturnValueOrDefault();
+                var featureImagesResponse = await Repo.GetGuiderailFeatureImages( GuiderailId, AppState.SelectedSegment.Sri );
+                GuiderailFeatureImages = featureImagesResponse.GetSuccessfulReturnValueOrDefault();
                 // Selects the first image, or null when the list is empty or failed to load.
                 AppState.SelectedFeatureImage = GuiderailFeatureImages?.FirstOrDefault();
                 var featureTypeKey = FeatureUtils.FeatureTypeNameMap.Single( pair => pair.Value == "Guiderail" ).Key;
@@ -216,10 +216,10 @@ namespace SLDWebBlazor.Client.Shared.FeatureViewer
 		/// </summary>
 		protected override async Task OnParametersSetAsync()
 		{
-			var guiderail = await Repo.GetGuiderail( AppState.SelectedSegment, GuiderailId );
-			Guiderail = guiderail.GetSuccessfulReturnValueOrDefault();
-			var gfeatureImages = await Repo.GetGuiderailFeatureImages( GuiderailId, AppState.SelectedSegment.Sri );
-			GuiderailFeatureImages = gfeatureImages.GetSuccessfulReturnValueOrDefault();
+			var guiderailResponse = await Repo.GetGuiderail( AppState.SelectedSegment, GuiderailId );
+			Guiderail = guiderailResponse.GetSuccessfulReturnValueOrDefault();
+			var featureImagesResponse = await Repo.GetGuiderailFeatureImages( GuiderailId, AppState.SelectedSegment.Sri );
+			GuiderailFeatureImages = featureImagesResponse.GetSuccessfulReturnValueOrDefault();
 			AppState.SelectedFeatureImage = GuiderailFeatureImages?.FirstOrDefault();
 		}
 

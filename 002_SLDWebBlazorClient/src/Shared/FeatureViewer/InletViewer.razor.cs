@@ -133,8 +133,8 @@ namespace SLDWebBlazor.Client.Shared.FeatureViewer
             {
                 Inlet = inlet;
                 InletId = Inlet.InletId;
-                var inletFeatureImage = await Repo.GetInletFeatureImage( InletId, AppState.SelectedSegment.Sri );
-                InletFeatureImage = inletFeatureImage.GetSuccessfulReturnValueOrDefault();
+                var inletFeatureImageResponse = await Repo.GetInletFeatureImage( InletId, AppState.SelectedSegment.Sri );
+                InletFeatureImage = inletFeatureImageResponse.GetSuccessfulReturnValueOrDefault();
                 AppState.SelectedFeatureImage = InletFeatureImage;
 
                 // Single throws unless exactly one map entry has the value "Inlet". Its key
@@ -174,10 +174,10 @@ namespace SLDWebBlazor.Client.Shared.FeatureViewer
 		/// </summary>
 		protected override async Task OnParametersSetAsync()
 		{
-			var inlet = await Repo.GetInlet( AppState.SelectedSegment, InletId );
-			Inlet = inlet.GetSuccessfulReturnValueOrDefault();
-			var inletFeatureImage = await Repo.GetInletFeatureImage( InletId, AppState.SelectedSegment.Sri );
-			InletFeatureImage = inletFeatureImage.GetSuccessfulReturnValueOrDefault();
+			var inletResponse = await Repo.GetInlet( AppState.SelectedSegment, InletId );
+			Inlet = inletResponse.GetSuccessfulReturnValueOrDefault();
+			var inletFeatureImageResponse = await Repo.GetInletFeatureImage( InletId, AppState.SelectedSegment.Sri );
+			InletFeatureImage = inletFeatureImageResponse.GetSuccessfulReturnValueOrDefault();
 			AppState.SelectedFeatureImage = InletFeatureImage;
 		}
 

@@ -54,7 +54,7 @@ public partial class SheetSelector : IDisposable
         set => AppState!.SelectedCategory = AppState.Categories?.SingleOrDefault(v1 => v1.CategoryId == value);
     }
 
-    private string? SelectedSriName
+    private string? SelectedSri
     {
         get => AppState?.SelectedRoad?.Sri;
         set => AppState!.SelectedRoad = AppState.Roads?.SingleOrDefault(v1 => v1.Sri == value);
@@ -134,9 +134,9 @@ public partial class SheetSelector : IDisposable
         {
             AppState.SelectedCategory = AppState.Categories!.FirstOrDefault(v1 => v1.CategoryId == newCategoryId);
         }
-        else if (Sri != SelectedSriName)
+        else if (Sri != SelectedSri)
         {
-            // Matched ignoring case, unlike the exact match in the SelectedSriName setter.
+            // Matched ignoring case, unlike the exact match in the SelectedSri setter.
             AppState.SelectedRoad = AppState.Roads!.FirstOrDefault(v1 => v1.Sri.Equals(Sri, StringComparison.OrdinalIgnoreCase));
             Sri = null;
         }
@@ -190,7 +190,7 @@ public partial class SheetSelector : IDisposable
         // Not awaited, so the video-log lookup completes independently of the segment load.
         SetSelectedVideoLogRoute();
         AppState!.Segments = null;
-        if (SelectedSriName == null) return;
+        if (SelectedSri == null) return;
         var response =
             AppState.Filter.IsFiltering
                 ? await Repo!.GetQuickSearchSegments(AppState.Filter, AppState.SelectedRoad!.Sri, AppState.SelectedScale)
@@ -212,12 +212,12 @@ public partial class SheetSelector : IDisposable
 
     private async void SetSelectedVideoLogRoute()
     {
-        if (SelectedSriName == null)
+        if (SelectedSri == null)
         {
             AppState!.SelectedVideoLogRoute = null;
             return;
         }
-        var response = await Repo!.GetVideoLogRoute(SelectedSriName);
+        var response = await Repo!.GetVideoLogRoute(SelectedSri);
         AppState!.SelectedVideoLogRoute = response.GetSuccessfulReturnValueOrDefault();
     }
 
