@@ -1,6 +1,9 @@
 using System;
 using System.Net.Http;
 using System.Threading.Tasks;
+using Microsoft.AspNetCore.Components;
+using Microsoft.AspNetCore.Components.Rendering;
+using Microsoft.AspNetCore.Components.Routing;
 using Microsoft.AspNetCore.Components.Web;
 using Microsoft.AspNetCore.Components.WebAssembly.Hosting;
 using Microsoft.Extensions.DependencyInjection;
@@ -49,33 +52,33 @@ namespace SLDWebBlazor.Client
     /// Routes URLs to page components in this assembly, with MainLayout as the default layout and a
     /// short message for unmatched addresses.
     /// </summary>
-    public class App : Microsoft.AspNetCore.Components.ComponentBase
+    public class App : ComponentBase
     {
-        protected override void BuildRenderTree(Microsoft.AspNetCore.Components.Rendering.RenderTreeBuilder __builder)
+        protected override void BuildRenderTree(RenderTreeBuilder builder)
         {
-            __builder.OpenComponent<Microsoft.AspNetCore.Components.Routing.Router>(0);
-            __builder.AddAttribute(1, "AppAssembly", (object) Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<global::System.Reflection.Assembly>(typeof (global::SLDWebBlazor.Client.Program).Assembly));
-            __builder.AddAttribute(2, "Found", (Microsoft.AspNetCore.Components.RenderFragment<Microsoft.AspNetCore.Components.RouteData>) ((routeData) => (__builder2) => {
-                __builder2.OpenComponent<Microsoft.AspNetCore.Components.RouteView>(3);
-                __builder2.AddAttribute(4, "RouteData", (object) Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<Microsoft.AspNetCore.Components.RouteData>(routeData));
-                __builder2.AddAttribute(5, "DefaultLayout", (object) Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<global::System.Type>(typeof (global::SLDWebBlazor.Client.Shared.MainLayout)));
-                __builder2.CloseComponent();
+            builder.OpenComponent<Router>(0);
+            builder.AddAttribute(1, "AppAssembly", typeof(Program).Assembly);
+            builder.AddAttribute(2, "Found", (RenderFragment<RouteData>)(routeData => content => {
+                content.OpenComponent<RouteView>(3);
+                content.AddAttribute(4, "RouteData", routeData);
+                content.AddAttribute(5, "DefaultLayout", typeof(Shared.MainLayout));
+                content.CloseComponent();
             }));
-            __builder.AddAttribute(6, "NotFound", (Microsoft.AspNetCore.Components.RenderFragment) ((__builder2) => {
-                __builder2.OpenComponent<Microsoft.AspNetCore.Components.LayoutView>(7);
-                __builder2.AddAttribute(8, "Layout", (object) Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<global::System.Type>(typeof (global::SLDWebBlazor.Client.Shared.MainLayout)));
-                __builder2.AddAttribute(9, "ChildContent", (Microsoft.AspNetCore.Components.RenderFragment) ((__builder3) => {
-                    __builder3.AddMarkupContent(10, "<p>Sorry, there\'s nothing at this address.</p>");
+            builder.AddAttribute(6, "NotFound", (RenderFragment)(content => {
+                content.OpenComponent<LayoutView>(7);
+                content.AddAttribute(8, "Layout", typeof(Shared.MainLayout));
+                content.AddAttribute(9, "ChildContent", (RenderFragment)(childContent => {
+                    childContent.AddMarkupContent(10, "<p>Sorry, there\'s nothing at this address.</p>");
                 }));
-                __builder2.CloseComponent();
+                content.CloseComponent();
             }));
-            __builder.CloseComponent();
+            builder.CloseComponent();
         }
     }
 
-    public class _Imports : Microsoft.AspNetCore.Components.ComponentBase
+    public class _Imports : ComponentBase
     {
-        protected override void BuildRenderTree(Microsoft.AspNetCore.Components.Rendering.RenderTreeBuilder __builder)
+        protected override void BuildRenderTree(RenderTreeBuilder builder)
         {
         }
     }

@@ -1,5 +1,6 @@
 using System.Threading.Tasks;
 using Microsoft.AspNetCore.Components;
+using Microsoft.AspNetCore.Components.Rendering;
 
 namespace SLDWebBlazor.Client.Pages
 {
@@ -17,9 +18,9 @@ namespace SLDWebBlazor.Client.Pages
         [Inject]
         private Services.IRepository Repo { get; set; }
 
-        protected override void BuildRenderTree(Microsoft.AspNetCore.Components.Rendering.RenderTreeBuilder __builder)
+        protected override void BuildRenderTree(RenderTreeBuilder builder)
         {
-            __builder.AddMarkupContent(0, "<h1 style=\"text-align:center;\">Refreshing...</h1>");
+            builder.AddMarkupContent(0, "<h1 style=\"text-align:center;\">Refreshing...</h1>");
         }
 
         protected override async Task OnInitializedAsync()

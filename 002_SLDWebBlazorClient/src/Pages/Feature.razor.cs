@@ -1,5 +1,6 @@
 using System;
 using Microsoft.AspNetCore.Components;
+using Microsoft.AspNetCore.Components.Rendering;
 using SLDWebBlazor.Client.Services;
 using SLDWebBlazor.Client.Shared.FeatureViewer;
 using SLDWebBlazor.Shared.Dtos;
@@ -14,7 +15,7 @@ namespace SLDWebBlazor.Client.Pages
     [Layout(typeof(Shared.BlankLayout))]
     public class Feature : ComponentBase, IDisposable
     {
-        protected override void BuildRenderTree(Microsoft.AspNetCore.Components.Rendering.RenderTreeBuilder __builder)
+        protected override void BuildRenderTree(RenderTreeBuilder builder)
         {
             // The id comes from app state set in OnParametersSet, which runs before each render
             // with new route values. The viewers take an int, so the long route id is narrowed
@@ -25,79 +26,79 @@ namespace SLDWebBlazor.Client.Pages
             switch (FeatureType.Trim().ToLower())
             {
                 case "attenuator":
-                    __builder.OpenComponent<AttenuatorViewer>(0);
-                    __builder.AddAttribute(1, "AttenuatorId", (object)Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<int>(id));
-                    __builder.CloseComponent();
+                    builder.OpenComponent<AttenuatorViewer>(0);
+                    builder.AddAttribute(1, "AttenuatorId", id);
+                    builder.CloseComponent();
                     break;
 
                 case "curb":
-                    __builder.OpenComponent<CurbViewer>(2);
-                    __builder.AddAttribute(3, "CurbId", (object)Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<int>(id));
-                    __builder.CloseComponent();
+                    builder.OpenComponent<CurbViewer>(2);
+                    builder.AddAttribute(3, "CurbId", id);
+                    builder.CloseComponent();
                     break;
 
                 case "curbramp":
-                    __builder.OpenComponent<CurbRampViewer>(4);
-                    __builder.AddAttribute(5, "CurbRampId", (object)Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<int>(id));
-                    __builder.CloseComponent();
+                    builder.OpenComponent<CurbRampViewer>(4);
+                    builder.AddAttribute(5, "CurbRampId", id);
+                    builder.CloseComponent();
                     break;
 
                 // Intersection ramps reuse CurbRampViewer with the same id parameter.
                 case "curbrampintersection":
-                    __builder.OpenComponent<CurbRampViewer>(6);
-                    __builder.AddAttribute(7, "CurbRampId", (object)Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<int>(id));
-                    __builder.CloseComponent();
+                    builder.OpenComponent<CurbRampViewer>(6);
+                    builder.AddAttribute(7, "CurbRampId", id);
+                    builder.CloseComponent();
                     break;
 
                 case "guiderail":
-                    __builder.OpenComponent<GuiderailViewer>(8);
-                    __builder.AddAttribute(9, "GuiderailId", (object)Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<int>(id));
-                    __builder.CloseComponent();
+                    builder.OpenComponent<GuiderailViewer>(8);
+                    builder.AddAttribute(9, "GuiderailId", id);
+                    builder.CloseComponent();
                     break;
 
                 case "inlet":
-                    __builder.OpenComponent<InletViewer>(10);
-                    __builder.AddAttribute(11, "InletId", (object)Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<int>(id));
-                    __builder.CloseComponent();
+                    builder.OpenComponent<InletViewer>(10);
+                    builder.AddAttribute(11, "InletId", id);
+                    builder.CloseComponent();
                     break;
 
                 case "island":
-                    __builder.OpenComponent<IslandViewer>(12);
-                    __builder.AddAttribute(13, "IslandId", (object)Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<int>(id));
-                    __builder.CloseComponent();
+                    builder.OpenComponent<IslandViewer>(12);
+                    builder.AddAttribute(13, "IslandId", id);
+                    builder.CloseComponent();
                     break;
 
                 case "manhole":
-                    __builder.OpenComponent<ManholeViewer>(14);
-                    __builder.AddAttribute(15, "ManholeId", (object)Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<int>(id));
-                    __builder.CloseComponent();
+                    builder.OpenComponent<ManholeViewer>(14);
+                    builder.AddAttribute(15, "ManholeId", id);
+                    builder.CloseComponent();
                     break;
 
                 case "noisewall":
-                    __builder.OpenComponent<NoisewallViewer>(16);
-                    __builder.AddAttribute(17, "NoisewallId", (object)Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<int>(id));
-                    __builder.CloseComponent();
+                    builder.OpenComponent<NoisewallViewer>(16);
+                    builder.AddAttribute(17, "NoisewallId", id);
+                    builder.CloseComponent();
                     break;
 
                 case "sidewalk":
-                    __builder.OpenComponent<SidewalkViewer>(18);
-                    __builder.AddAttribute(19, "SidewalkId", (object)Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<int>(id));
-                    __builder.CloseComponent();
+                    builder.OpenComponent<SidewalkViewer>(18);
+                    builder.AddAttribute(19, "SidewalkId", id);
+                    builder.CloseComponent();
                     break;
 
                 case "sign":
-                    __builder.OpenComponent<SignViewer>(20);
-                    __builder.AddAttribute(21, "SignMountId", (object)Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<int>(id));
-                    __builder.CloseComponent();
+                    builder.OpenComponent<SignViewer>(20);
+                    builder.AddAttribute(21, "SignMountId", id);
+                    builder.CloseComponent();
                     break;
 
                 // Unknown types echo the route value. AddContent renders it as text, not markup.
                 default:
-                    __builder.OpenElement(22, "div");
-                    __builder.AddMarkupContent(23, "\r\n    Feature ");
-                    __builder.AddContent(24, FeatureType);
-                    __builder.AddMarkupContent(25, " not found!\r\n");
-                    __builder.CloseElement();
+                    builder.OpenElement(22, "div");
+                    builder.AddMarkupContent(23, "\r\n    Feature ");
+                    builder.AddContent(24, FeatureType);
+                    builder.AddMarkupContent(25, " not found!\r\n");
+                    builder.CloseElement();
                     break;
             }
         }
@@ -138,12 +139,11 @@ namespace SLDWebBlazor.Client.Pages
             };
             // Must be assigned here, before the render, because BuildRenderTree reads its id
             // unconditionally.
-            var fd = new FeatureDetailDto
+            AppState.SelectedFeatureDetail = new FeatureDetailDto
             {
                 FeatureDetailId = Id,
                 Type = FeatureType
             };
-            AppState.SelectedFeatureDetail = fd;
         }
 
         public void Dispose()

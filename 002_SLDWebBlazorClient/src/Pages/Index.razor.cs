@@ -1,7 +1,6 @@
 using System;
 using System.Threading.Tasks;
 using Microsoft.AspNetCore.Components;
-using Microsoft.AspNetCore.Components.CompilerServices;
 using Microsoft.AspNetCore.Components.Rendering;
 using Microsoft.AspNetCore.Components.Web;
 using SLDWebBlazor.Client.Services;
@@ -26,78 +25,78 @@ namespace SLDWebBlazor.Client.Pages
     [Route("/{sri}/{mpStart:decimal}/{scale:int}")]
     public class Index : ComponentBase, IDisposable
     {
-        protected override void BuildRenderTree(RenderTreeBuilder __builder)
+        protected override void BuildRenderTree(RenderTreeBuilder builder)
         {
-            __builder.OpenElement(0, "div");
-            __builder.AddAttribute(1, "id", "sldGrid");
+            builder.OpenElement(0, "div");
+            builder.AddAttribute(1, "id", "sldGrid");
             // Fixed 190px column for the sheet selector; the rest holds the content grid.
-            __builder.AddAttribute(2, "style", "display:grid; grid-template-rows:100%; grid-template-columns:190px 1fr; width:100%; height:100%;");
+            builder.AddAttribute(2, "style", "display:grid; grid-template-rows:100%; grid-template-columns:190px 1fr; width:100%; height:100%;");
 
             // Sheet selector
-            __builder.OpenElement(3, "div");
-            __builder.AddAttribute(4, "style", "grid-row:1; grid-column:1; display:grid; grid-template-rows:min-content 1fr; grid-template-columns:1fr; width:100%; height:100%;");
-            __builder.OpenComponent<Shared.SheetSelector.SheetSelector>(5);
-            __builder.AddAttribute(6, "Sri", RuntimeHelpers.TypeCheck<string>(Sri));
-            __builder.AddAttribute(7, "MPStart", (object)RuntimeHelpers.TypeCheck<decimal?>(MPStart));
-            __builder.AddAttribute(8, "Scale", (object)RuntimeHelpers.TypeCheck<int>(Scale));
-            __builder.CloseComponent();
-            __builder.CloseElement();
-            __builder.AddMarkupContent(9, "\r\n\r\n        ");
+            builder.OpenElement(3, "div");
+            builder.AddAttribute(4, "style", "grid-row:1; grid-column:1; display:grid; grid-template-rows:min-content 1fr; grid-template-columns:1fr; width:100%; height:100%;");
+            builder.OpenComponent<Shared.SheetSelector.SheetSelector>(5);
+            builder.AddAttribute(6, "Sri", Sri);
+            builder.AddAttribute(7, "MPStart", MPStart);
+            builder.AddAttribute(8, "Scale", Scale);
+            builder.CloseComponent();
+            builder.CloseElement();
+            builder.AddMarkupContent(9, "\r\n\r\n        ");
 
-            __builder.OpenElement(10, "div");
+            builder.OpenElement(10, "div");
             // The inner grid's four column widths come from ColumnLayout, so hiding a panel needs
             // both display:none and a zero column width.
-            __builder.AddAttribute(11, "style", "grid-row:1; grid-column:2; display:grid; grid-template-rows:100%; grid-template-columns:" + ColumnLayout + "; width:100%; height:100%;");
+            builder.AddAttribute(11, "style", "grid-row:1; grid-column:2; display:grid; grid-template-rows:100%; grid-template-columns:" + ColumnLayout + "; width:100%; height:100%;");
 
             // Sheet content
-            __builder.OpenElement(12, "div");
-            __builder.AddAttribute(13, "id", "sheetViewerColumn");
-            __builder.AddAttribute(14, "style", "grid-row:1; grid-column:1; display:grid; grid-template-rows:min-content 100%; grid-template-columns:100%; width:100%; height:100%; " + (ShowWelcomeScreen ? "border-left:1px solid lightgray;" : null));
+            builder.OpenElement(12, "div");
+            builder.AddAttribute(13, "id", "sheetViewerColumn");
+            builder.AddAttribute(14, "style", "grid-row:1; grid-column:1; display:grid; grid-template-rows:min-content 100%; grid-template-columns:100%; width:100%; height:100%; " + (ShowWelcomeScreen ? "border-left:1px solid lightgray;" : null));
             if (ShowWelcomeScreen)
             {
-                __builder.OpenComponent<Welcome>(15);
-                __builder.CloseComponent();
+                builder.OpenComponent<Welcome>(15);
+                builder.CloseComponent();
             }
             else
             {
-                __builder.OpenComponent<Shared.SheetViewer.SheetViewer>(16);
-                __builder.CloseComponent();
+                builder.OpenComponent<Shared.SheetViewer.SheetViewer>(16);
+                builder.CloseComponent();
             }
-            __builder.CloseElement();
-            __builder.AddMarkupContent(17, "\r\n\r\n            ");
+            builder.CloseElement();
+            builder.AddMarkupContent(17, "\r\n\r\n            ");
 
             // Feature viewer
-            __builder.OpenElement(18, "div");
-            __builder.AddAttribute(19, "id", "featureViewerColumn");
+            builder.OpenElement(18, "div");
+            builder.AddAttribute(19, "id", "featureViewerColumn");
             // Hidden while nothing is selected. ColumnLayout zeroes the same column at that point.
-            __builder.AddAttribute(20, "style", "grid-row:1; grid-column:2; display:" + (AppState.SelectedFeatureDetail == null ? "none" : "grid") + "; grid-template-rows:min-content 1fr; grid-template-columns:1fr; width:100%; height:100%;");
-            __builder.OpenComponent<Shared.FeatureViewer.FeatureViewer>(21);
+            builder.AddAttribute(20, "style", "grid-row:1; grid-column:2; display:" + (AppState.SelectedFeatureDetail == null ? "none" : "grid") + "; grid-template-rows:min-content 1fr; grid-template-columns:1fr; width:100%; height:100%;");
+            builder.OpenComponent<Shared.FeatureViewer.FeatureViewer>(21);
             // Created with this page as receiver, so each resize event re-renders the page and
             // picks up the new column width.
-            __builder.AddAttribute(22, "GridResizeHorzMouseMove", RuntimeHelpers.TypeCheck<EventCallback<MouseEventArgs>>(EventCallback.Factory.Create<MouseEventArgs>(this, GridResizeHorzMouseMove)));
-            __builder.AddAttribute(23, "StartGridResizeHorz", RuntimeHelpers.TypeCheck<EventCallback<PointerEventArgs>>(EventCallback.Factory.Create<PointerEventArgs>(this, StartGridResizeHorz)));
-            __builder.AddAttribute(24, "EndGridResizeHorz", RuntimeHelpers.TypeCheck<EventCallback<PointerEventArgs>>(EventCallback.Factory.Create<PointerEventArgs>(this, EndGridResizeHorz)));
-            __builder.CloseComponent();
-            __builder.CloseElement();
-            __builder.AddMarkupContent(25, "\r\n\r\n            ");
+            builder.AddAttribute(22, "GridResizeHorzMouseMove", EventCallback.Factory.Create<MouseEventArgs>(this, GridResizeHorzMouseMove));
+            builder.AddAttribute(23, "StartGridResizeHorz", EventCallback.Factory.Create<PointerEventArgs>(this, StartGridResizeHorz));
+            builder.AddAttribute(24, "EndGridResizeHorz", EventCallback.Factory.Create<PointerEventArgs>(this, EndGridResizeHorz));
+            builder.CloseComponent();
+            builder.CloseElement();
+            builder.AddMarkupContent(25, "\r\n\r\n            ");
 
             // Attribute selector
-            __builder.OpenElement(26, "div");
-            __builder.AddAttribute(27, "style", "grid-row:1; grid-column:3; display:" + (AppState.AttributeSelectorVisible ? "grid" : "none") + "; grid-template-rows:min-content 1fr; grid-template-columns:min-content; width:100%; height:100%;");
-            __builder.OpenComponent<AttributeOptionSelector>(28);
-            __builder.CloseComponent();
-            __builder.CloseElement();
-            __builder.AddMarkupContent(29, "\r\n\r\n            ");
+            builder.OpenElement(26, "div");
+            builder.AddAttribute(27, "style", "grid-row:1; grid-column:3; display:" + (AppState.AttributeSelectorVisible ? "grid" : "none") + "; grid-template-rows:min-content 1fr; grid-template-columns:min-content; width:100%; height:100%;");
+            builder.OpenComponent<AttributeOptionSelector>(28);
+            builder.CloseComponent();
+            builder.CloseElement();
+            builder.AddMarkupContent(29, "\r\n\r\n            ");
 
             // Feature selector
-            __builder.OpenElement(30, "div");
-            __builder.AddAttribute(31, "style", "grid-row:1; grid-column:4; display:" + (AppState.FeatureSelectorVisible ? "grid" : "none") + "; grid-template-rows:min-content 1fr; grid-template-columns:min-content; width:100%; height:100%;");
-            __builder.OpenComponent<FeatureOptionSelector>(32);
-            __builder.CloseComponent();
-            __builder.CloseElement();
+            builder.OpenElement(30, "div");
+            builder.AddAttribute(31, "style", "grid-row:1; grid-column:4; display:" + (AppState.FeatureSelectorVisible ? "grid" : "none") + "; grid-template-rows:min-content 1fr; grid-template-columns:min-content; width:100%; height:100%;");
+            builder.OpenComponent<FeatureOptionSelector>(32);
+            builder.CloseComponent();
+            builder.CloseElement();
 
-            __builder.CloseElement();
-            __builder.CloseElement();
+            builder.CloseElement();
+            builder.CloseElement();
         }
 
         [Inject]

@@ -1,4 +1,5 @@
 using Microsoft.AspNetCore.Components;
+using Microsoft.AspNetCore.Components.Rendering;
 using SLDWebBlazor.Client.Services;
 
 namespace SLDWebBlazor.Client.Pages
@@ -9,7 +10,7 @@ namespace SLDWebBlazor.Client.Pages
         [Inject]
         private IJsMethods Js { get; set; }
 
-        protected override void BuildRenderTree(Microsoft.AspNetCore.Components.Rendering.RenderTreeBuilder __builder)
+        protected override void BuildRenderTree(RenderTreeBuilder builder)
         {
         }
 

@@ -1,6 +1,8 @@
 using Microsoft.AspNetCore.Components;
+using Microsoft.AspNetCore.Components.Rendering;
 using Microsoft.AspNetCore.Components.Web;
 using SLDWebBlazor.Client.Services;
+using SLDWebBlazor.Client.Utils;
 using SLDWebBlazor.Shared.Dtos;
 using SLDWebBlazor.Shared.Utils;
 using System;
@@ -118,7 +120,7 @@ public class AttenuatorViewer : FeatureViewerBase<AttenuatorDto>, IDisposable
         AppState.SelectedFeatureImage = AttenuatorFeatureImage;
     }
 
-    protected override void BuildRenderTree(Microsoft.AspNetCore.Components.Rendering.RenderTreeBuilder builder)
+    protected override void BuildRenderTree(RenderTreeBuilder builder)
     {
         // Renders nothing until both the attenuator and its image have loaded. This covers the
         // first pass, before OnParametersSetAsync completes, and any failed fetch.
@@ -132,80 +134,80 @@ public class AttenuatorViewer : FeatureViewerBase<AttenuatorDto>, IDisposable
         builder.OpenComponent<FeatureImageViewer>(0);
         builder.AddAttribute(1, "OnPriorFeature", EventCallback.Factory.Create<MouseEventArgs>(this, OnPriorAttenuator));
         builder.AddAttribute(2, "OnNextFeature", EventCallback.Factory.Create<MouseEventArgs>(this, OnNextAttenuator));
-        builder.AddAttribute(3, "SelectedFeature", (IImageProperties)AttenuatorFeatureImage);
+        builder.AddAttribute(3, "SelectedFeature", AttenuatorFeatureImage);
         builder.AddAttribute(4, "Title", "Impact Attenuator");
-        builder.AddAttribute(5, "ChildContent", (RenderFragment)((__builder2) => {
-            __builder2.OpenElement(6, "div");
-            __builder2.AddAttribute(7, "style", "flex-grow:1;");
-            __builder2.OpenElement(8, "div");
-            __builder2.AddAttribute(9, "class", "card");
-            __builder2.AddAttribute(10, "style", "height:100%;");
-            __builder2.OpenElement(11, "div");
-            __builder2.AddAttribute(12, "class", "card-body");
-            __builder2.OpenElement(13, "div");
-            __builder2.AddAttribute(14, "class", "feature-summary");
-            __builder2.OpenElement(15, "table");
-            __builder2.AddAttribute(16, "class", "table table-sm table-borderless");
-            __builder2.OpenElement(17, "tbody");
-            __builder2.OpenElement(18, "tr");
-            __builder2.AddMarkupContent(19, "<td>SRI</td>\r\n                                ");
-            __builder2.OpenElement(20, "td");
-            __builder2.AddContent(21, Attenuator.ParentSri);
-            __builder2.CloseElement();
-            __builder2.CloseElement();
-            __builder2.AddMarkupContent(22, "\r\n                            ");
-            __builder2.OpenElement(23, "tr");
-            __builder2.AddMarkupContent(24, "<td>Milepost</td>\r\n                                ");
-            __builder2.OpenElement(25, "td");
+        builder.AddAttribute(5, "ChildContent", (RenderFragment)(content => {
+            content.OpenElement(6, "div");
+            content.AddAttribute(7, "style", "flex-grow:1;");
+            content.OpenElement(8, "div");
+            content.AddAttribute(9, "class", "card");
+            content.AddAttribute(10, "style", "height:100%;");
+            content.OpenElement(11, "div");
+            content.AddAttribute(12, "class", "card-body");
+            content.OpenElement(13, "div");
+            content.AddAttribute(14, "class", "feature-summary");
+            content.OpenElement(15, "table");
+            content.AddAttribute(16, "class", "table table-sm table-borderless");
+            content.OpenElement(17, "tbody");
+            content.OpenElement(18, "tr");
+            content.AddMarkupContent(19, "<td>SRI</td>\r\n                                ");
+            content.OpenElement(20, "td");
+            content.AddContent(21, Attenuator.ParentSri);
+            content.CloseElement();
+            content.CloseElement();
+            content.AddMarkupContent(22, "\r\n                            ");
+            content.OpenElement(23, "tr");
+            content.AddMarkupContent(24, "<td>Milepost</td>\r\n                                ");
+            content.OpenElement(25, "td");
             // A missing milepost shows as 0 rather than an empty cell.
-            __builder2.AddContent(26, Attenuator.ParentMpStart.GetValueOrDefault());
-            __builder2.CloseElement();
-            __builder2.CloseElement();
-            __builder2.AddMarkupContent(27, "\r\n                            ");
+            content.AddContent(26, Attenuator.ParentMpStart.GetValueOrDefault());
+            content.CloseElement();
+            content.CloseElement();
+            content.AddMarkupContent(27, "\r\n                            ");
             // The row comes in as a MarkupString, so its HTML, including the coordinates, is
             // inserted as-is and not encoded.
-            __builder2.AddContent(28, Attenuator.LatLongTableRowHtml());
-            __builder2.AddMarkupContent(29, "\r\n                            ");
-            __builder2.OpenElement(30, "tr");
-            __builder2.AddMarkupContent(31, "<td>Location</td>\r\n                                ");
-            __builder2.OpenElement(32, "td");
-            __builder2.AddContent(33, Attenuator.LocationDesc);
-            __builder2.CloseElement();
-            __builder2.CloseElement();
-            __builder2.CloseElement();
-            __builder2.CloseElement();
-            __builder2.AddMarkupContent(34, "\r\n                    ");
-            __builder2.OpenElement(35, "table");
-            __builder2.AddAttribute(36, "class", "table table-sm table-borderless");
-            __builder2.OpenElement(37, "tbody");
-            __builder2.OpenElement(38, "tr");
-            __builder2.AddMarkupContent(39, "<td>Type</td>\r\n                                ");
-            __builder2.OpenElement(40, "td");
-            __builder2.AddContent(41, Attenuator.Type);
-            __builder2.CloseElement();
-            __builder2.CloseElement();
-            __builder2.AddMarkupContent(42, "\r\n                            ");
-            __builder2.OpenElement(43, "tr");
-            __builder2.AddMarkupContent(44, "<td>Collision Damage</td>\r\n                                ");
-            __builder2.OpenElement(45, "td");
-            __builder2.AddContent(46, Attenuator.CollisionDamage);
-            __builder2.CloseElement();
-            __builder2.CloseElement();
-            __builder2.AddMarkupContent(47, "\r\n                            ");
-            __builder2.OpenElement(48, "tr");
-            __builder2.AddMarkupContent(49, "<td>Date</td>\r\n                                ");
-            __builder2.OpenElement(50, "td");
+            content.AddContent(28, Attenuator.LatLongTableRowHtml());
+            content.AddMarkupContent(29, "\r\n                            ");
+            content.OpenElement(30, "tr");
+            content.AddMarkupContent(31, "<td>Location</td>\r\n                                ");
+            content.OpenElement(32, "td");
+            content.AddContent(33, Attenuator.LocationDesc);
+            content.CloseElement();
+            content.CloseElement();
+            content.CloseElement();
+            content.CloseElement();
+            content.AddMarkupContent(34, "\r\n                    ");
+            content.OpenElement(35, "table");
+            content.AddAttribute(36, "class", "table table-sm table-borderless");
+            content.OpenElement(37, "tbody");
+            content.OpenElement(38, "tr");
+            content.AddMarkupContent(39, "<td>Type</td>\r\n                                ");
+            content.OpenElement(40, "td");
+            content.AddContent(41, Attenuator.Type);
+            content.CloseElement();
+            content.CloseElement();
+            content.AddMarkupContent(42, "\r\n                            ");
+            content.OpenElement(43, "tr");
+            content.AddMarkupContent(44, "<td>Collision Damage</td>\r\n                                ");
+            content.OpenElement(45, "td");
+            content.AddContent(46, Attenuator.CollisionDamage);
+            content.CloseElement();
+            content.CloseElement();
+            content.AddMarkupContent(47, "\r\n                            ");
+            content.OpenElement(48, "tr");
+            content.AddMarkupContent(49, "<td>Date</td>\r\n                                ");
+            content.OpenElement(50, "td");
             // The date comes from the image record, not from the attenuator, so it reflects when
             // the photo was taken.
-            __builder2.AddContent(51, Utils.TypeUtils.MonthAndYear(AttenuatorFeatureImage.PointTime));
-            __builder2.CloseElement();
-            __builder2.CloseElement();
-            __builder2.CloseElement();
-            __builder2.CloseElement();
-            __builder2.CloseElement();
-            __builder2.CloseElement();
-            __builder2.CloseElement();
-            __builder2.CloseElement();
+            content.AddContent(51, TypeUtils.MonthAndYear(AttenuatorFeatureImage.PointTime));
+            content.CloseElement();
+            content.CloseElement();
+            content.CloseElement();
+            content.CloseElement();
+            content.CloseElement();
+            content.CloseElement();
+            content.CloseElement();
+            content.CloseElement();
         }
         ));
         builder.CloseComponent();

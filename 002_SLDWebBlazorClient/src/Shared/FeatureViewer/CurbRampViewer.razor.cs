@@ -1,4 +1,5 @@
 using Microsoft.AspNetCore.Components;
+using Microsoft.AspNetCore.Components.Rendering;
 using Microsoft.AspNetCore.Components.Web;
 using SLDWebBlazor.Client.Services;
 using SLDWebBlazor.Client.Utils;
@@ -141,7 +142,7 @@ namespace SLDWebBlazor.Client.Shared.FeatureViewer
             AppState.SelectedFeatureImage = newImage;
         }
 
-        protected override void BuildRenderTree(Microsoft.AspNetCore.Components.Rendering.RenderTreeBuilder __builder)
+        protected override void BuildRenderTree(RenderTreeBuilder builder)
         {
             // Nothing renders until the intersection and its image list have non-null values, so
             // the first render before loading finishes is empty.
@@ -152,119 +153,119 @@ namespace SLDWebBlazor.Client.Shared.FeatureViewer
 
             // Sequence numbers belong to the source position, not the row. The loop reuses 11–14
             // for every row, and the diff matches rows by position.
-            __builder.OpenComponent<FeatureImageViewer>(0);
-            __builder.AddAttribute(1, "OnPriorFeature", Microsoft.AspNetCore.Components.EventCallback.Factory.Create<Microsoft.AspNetCore.Components.Web.MouseEventArgs>((object)this, new System.Action<Microsoft.AspNetCore.Components.Web.MouseEventArgs>(OnPriorCurbRampIntersection)));
-            __builder.AddAttribute(2, "OnNextFeature", Microsoft.AspNetCore.Components.EventCallback.Factory.Create<Microsoft.AspNetCore.Components.Web.MouseEventArgs>((object)this, new System.Action<Microsoft.AspNetCore.Components.Web.MouseEventArgs>(OnNextCurbRampIntersection)));
+            builder.OpenComponent<FeatureImageViewer>(0);
+            builder.AddAttribute(1, "OnPriorFeature", EventCallback.Factory.Create<MouseEventArgs>(this, OnPriorCurbRampIntersection));
+            builder.AddAttribute(2, "OnNextFeature", EventCallback.Factory.Create<MouseEventArgs>(this, OnNextCurbRampIntersection));
             // The image viewer shows whichever image is selected in shared state.
-            __builder.AddAttribute(3, "SelectedFeature", SelectedCurbRampImageFeature);
-            __builder.AddAttribute(4, "Title", "Curb Ramp Intersection");
-            __builder.AddAttribute(5, "ChildContent", new Microsoft.AspNetCore.Components.RenderFragment((__builder2) => {
-                __builder2.OpenElement(6, "div");
-                __builder2.OpenElement(7, "table");
-                __builder2.AddAttribute(8, "class", "table table-sm table-bordered table-hover feature-grid");
-                __builder2.AddMarkupContent(9, "<thead><tr><th>Location</th>\r\n                    <th>Existing</th>\r\n                    <th>Detectable Warning Surface</th>\r\n                    <th>Flush With Gutter</th>\r\n                    <th>Flush With Street</th>\r\n                    <th>Landing Needeed</th>\r\n                    <th>Landing Meets Width</th>\r\n                    <th>Ramp Meets Width</th>\r\n                    <th>Ramp Meets Crosswalk</th></tr></thead>\r\n            ");
-                __builder2.OpenElement(10, "tbody");
+            builder.AddAttribute(3, "SelectedFeature", SelectedCurbRampImageFeature);
+            builder.AddAttribute(4, "Title", "Curb Ramp Intersection");
+            builder.AddAttribute(5, "ChildContent", (RenderFragment)(content => {
+                content.OpenElement(6, "div");
+                content.OpenElement(7, "table");
+                content.AddAttribute(8, "class", "table table-sm table-bordered table-hover feature-grid");
+                content.AddMarkupContent(9, "<thead><tr><th>Location</th>\r\n                    <th>Existing</th>\r\n                    <th>Detectable Warning Surface</th>\r\n                    <th>Flush With Gutter</th>\r\n                    <th>Flush With Street</th>\r\n                    <th>Landing Needeed</th>\r\n                    <th>Landing Meets Width</th>\r\n                    <th>Ramp Meets Width</th>\r\n                    <th>Ramp Meets Crosswalk</th></tr></thead>\r\n            ");
+                content.OpenElement(10, "tbody");
                 foreach(CurbRampFeatureImageDto image in CurbRampImageFeatures)
                 {
-                    __builder2.OpenComponent<SLDWebBlazor.Client.Shared.FeatureViewer.CurbRampViewerGridRow>(11);
-                    __builder2.AddAttribute(12, "CurbRamp", image);
+                    content.OpenComponent<CurbRampViewerGridRow>(11);
+                    content.AddAttribute(12, "CurbRamp", image);
                     // A row is highlighted only when there is more than one to choose from. The
                     // comparison is by reference, which matches because the selection is taken
                     // from this same sequence.
-                    __builder2.AddAttribute(13, "IsSelected", CurbRampImageFeatures.Count() > 1 && image == SelectedCurbRampImageFeature);
-                    __builder2.AddAttribute(14, "SelectionChanged", (System.Action<object, System.EventArgs>)(OnSelectionChanged));
-                    __builder2.CloseComponent();
+                    content.AddAttribute(13, "IsSelected", CurbRampImageFeatures.Count() > 1 && image == SelectedCurbRampImageFeature);
+                    content.AddAttribute(14, "SelectionChanged", (Action<object, EventArgs>)OnSelectionChanged);
+                    content.CloseComponent();
                 }
                 
-                __builder2.CloseElement();
-                __builder2.CloseElement();
+                content.CloseElement();
+                content.CloseElement();
                 
-                __builder2.CloseElement();
-                __builder2.AddMarkupContent(15, "\r\n\r\n    ");
-                __builder2.OpenElement(16, "div");
-                __builder2.AddAttribute(17, "style", "flex-grow:1;");
-                __builder2.OpenElement(18, "div");
-                __builder2.AddAttribute(19, "class", "card");
-                __builder2.AddAttribute(20, "style", "height:100%;");
-                __builder2.OpenElement(21, "div");
-                __builder2.AddAttribute(22, "class", "card-body");
-                __builder2.OpenElement(23, "div");
-                __builder2.AddAttribute(24, "class", "feature-summary");
-                __builder2.OpenElement(25, "table");
-                __builder2.AddAttribute(26, "class", "table table-sm table-borderless");
-                __builder2.OpenElement(27, "tbody");
-                __builder2.OpenElement(28, "tr");
-                __builder2.AddMarkupContent(29, "<td>SRI</td>\r\n                                ");
-                __builder2.OpenElement(30, "td");
-                __builder2.AddContent(31, CurbRampIntersection.Sri);
-                __builder2.CloseElement();
+                content.CloseElement();
+                content.AddMarkupContent(15, "\r\n\r\n    ");
+                content.OpenElement(16, "div");
+                content.AddAttribute(17, "style", "flex-grow:1;");
+                content.OpenElement(18, "div");
+                content.AddAttribute(19, "class", "card");
+                content.AddAttribute(20, "style", "height:100%;");
+                content.OpenElement(21, "div");
+                content.AddAttribute(22, "class", "card-body");
+                content.OpenElement(23, "div");
+                content.AddAttribute(24, "class", "feature-summary");
+                content.OpenElement(25, "table");
+                content.AddAttribute(26, "class", "table table-sm table-borderless");
+                content.OpenElement(27, "tbody");
+                content.OpenElement(28, "tr");
+                content.AddMarkupContent(29, "<td>SRI</td>\r\n                                ");
+                content.OpenElement(30, "td");
+                content.AddContent(31, CurbRampIntersection.Sri);
+                content.CloseElement();
                 
-                __builder2.CloseElement();
-                __builder2.AddMarkupContent(32, "\r\n                            ");
-                __builder2.OpenElement(33, "tr");
-                __builder2.AddMarkupContent(34, "<td>Milepost</td>\r\n                                ");
-                __builder2.OpenElement(35, "td");
-                __builder2.AddContent(36, CurbRampIntersection.MpStart);
-                __builder2.CloseElement();
+                content.CloseElement();
+                content.AddMarkupContent(32, "\r\n                            ");
+                content.OpenElement(33, "tr");
+                content.AddMarkupContent(34, "<td>Milepost</td>\r\n                                ");
+                content.OpenElement(35, "td");
+                content.AddContent(36, CurbRampIntersection.MpStart);
+                content.CloseElement();
                 
-                __builder2.CloseElement();
-                __builder2.AddMarkupContent(37, "\r\n                            ");
-                __builder2.AddContent(38, FeatureExtensions.LatLongTableRowHtml(CurbRampIntersection));
-                __builder2.CloseElement();
+                content.CloseElement();
+                content.AddMarkupContent(37, "\r\n                            ");
+                content.AddContent(38, FeatureExtensions.LatLongTableRowHtml(CurbRampIntersection));
+                content.CloseElement();
                 
-                __builder2.CloseElement();
-                __builder2.AddMarkupContent(39, "\r\n                    ");
-                __builder2.OpenElement(40, "table");
-                __builder2.AddAttribute(41, "class", "table table-sm table-borderless");
-                __builder2.OpenElement(42, "tbody");
-                __builder2.OpenElement(43, "tr");
-                __builder2.AddMarkupContent(44, "<td>Street Type</td>\r\n                                ");
-                __builder2.OpenElement(45, "td");
-                __builder2.AddContent(46, CurbRampIntersection.StreetType);
-                __builder2.CloseElement();
+                content.CloseElement();
+                content.AddMarkupContent(39, "\r\n                    ");
+                content.OpenElement(40, "table");
+                content.AddAttribute(41, "class", "table table-sm table-borderless");
+                content.OpenElement(42, "tbody");
+                content.OpenElement(43, "tr");
+                content.AddMarkupContent(44, "<td>Street Type</td>\r\n                                ");
+                content.OpenElement(45, "td");
+                content.AddContent(46, CurbRampIntersection.StreetType);
+                content.CloseElement();
                 
-                __builder2.CloseElement();
-                __builder2.AddMarkupContent(47, "\r\n                            ");
-                __builder2.OpenElement(48, "tr");
-                __builder2.AddMarkupContent(49, "<td>Street Name</td>\r\n                                ");
-                __builder2.OpenElement(50, "td");
-                __builder2.AddContent(51, CurbRampIntersection.StreetName);
-                __builder2.CloseElement();
+                content.CloseElement();
+                content.AddMarkupContent(47, "\r\n                            ");
+                content.OpenElement(48, "tr");
+                content.AddMarkupContent(49, "<td>Street Name</td>\r\n                                ");
+                content.OpenElement(50, "td");
+                content.AddContent(51, CurbRampIntersection.StreetName);
+                content.CloseElement();
                 
-                __builder2.CloseElement();
-                __builder2.AddMarkupContent(52, "\r\n                            ");
-                __builder2.OpenElement(53, "tr");
-                __builder2.AddMarkupContent(54, "<td>Compliance Rate</td>\r\n                                ");
-                __builder2.OpenElement(55, "td");
-                __builder2.AddContent(56, CurbRampIntersection.ComplianceRate);
-                __builder2.CloseElement();
+                content.CloseElement();
+                content.AddMarkupContent(52, "\r\n                            ");
+                content.OpenElement(53, "tr");
+                content.AddMarkupContent(54, "<td>Compliance Rate</td>\r\n                                ");
+                content.OpenElement(55, "td");
+                content.AddContent(56, CurbRampIntersection.ComplianceRate);
+                content.CloseElement();
                 
-                __builder2.CloseElement();
-                __builder2.AddMarkupContent(57, "\r\n                            ");
-                __builder2.OpenElement(58, "tr");
-                __builder2.AddMarkupContent(59, "<td>Date</td>\r\n                                ");
-                __builder2.OpenElement(60, "td");
+                content.CloseElement();
+                content.AddMarkupContent(57, "\r\n                            ");
+                content.OpenElement(58, "tr");
+                content.AddMarkupContent(59, "<td>Date</td>\r\n                                ");
+                content.OpenElement(60, "td");
                 // The date comes from the selected image, not the intersection, so it changes when
                 // another row is selected.
-                __builder2.AddContent(61, SLDWebBlazor.Client.Utils.TypeUtils.MonthAndYear(SelectedCurbRampImageFeature.PointTime));
-                __builder2.CloseElement();
+                content.AddContent(61, TypeUtils.MonthAndYear(SelectedCurbRampImageFeature.PointTime));
+                content.CloseElement();
                 
-                __builder2.CloseElement();
+                content.CloseElement();
                 
-                __builder2.CloseElement();
+                content.CloseElement();
                 
-                __builder2.CloseElement();
+                content.CloseElement();
                 
-                __builder2.CloseElement();
+                content.CloseElement();
                 
-                __builder2.CloseElement();
+                content.CloseElement();
                 
-                __builder2.CloseElement();
+                content.CloseElement();
                 
-                __builder2.CloseElement();
+                content.CloseElement();
             }
             ));
-            __builder.CloseComponent();
+            builder.CloseComponent();
         }
     }
 }

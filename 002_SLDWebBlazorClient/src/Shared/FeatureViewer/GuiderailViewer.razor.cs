@@ -52,7 +52,7 @@ namespace SLDWebBlazor.Client.Shared.FeatureViewer
             builder.AddAttribute( 2, "OnNextFeature", EventCallback.Factory.Create<MouseEventArgs>( this, OnNextGuiderail ) );
             // Read from AppState on every render. The 'as' cast yields null when the selected
             // image is not a guiderail image.
-            builder.AddAttribute( 3, "SelectedFeature", (IImageProperties)SelectedGuiderail );
+            builder.AddAttribute( 3, "SelectedFeature", SelectedGuiderail );
             builder.AddAttribute( 4, "Title", "Guiderail" );
             builder.AddAttribute( 5, "ChildContent", (RenderFragment)( content =>
             {
@@ -109,7 +109,7 @@ namespace SLDWebBlazor.Client.Shared.FeatureViewer
                 AddSummaryRow( content, "Ground Treatment", Guiderail.GroundTreatment );
                 // The date comes from the selected image, not the guiderail, so it changes when
                 // the user picks Start or End.
-                AddSummaryRow( content, "Date", TypeUtils.MonthAndYear( ( (FeatureImageBaseDto)SelectedGuiderail ).PointTime ) );
+                AddSummaryRow( content, "Date", TypeUtils.MonthAndYear( SelectedGuiderail.PointTime ) );
                 content.CloseElement();
                 content.CloseElement();
 

@@ -44,7 +44,7 @@ namespace SLDWebBlazor.Client.Shared.FeatureViewer
             // The parent must supply SelectionChanged. This row's image is passed as the sender so
             // the parent can select it.
             builder.AddAttribute( 2, "onclick", EventCallback.Factory.Create<MouseEventArgs>( this, () => SelectionChanged.Invoke( Guiderail, EventArgs.Empty ) ) );
-            builder.AddAttribute( 3, "title", (object)Guiderail.GuiderailId );
+            builder.AddAttribute( 3, "title", Guiderail.GuiderailId );
             builder.OpenElement( 4, "td" );
             builder.AddContent( 5, Guiderail.StartImage ? "Start" : "End" );
             builder.CloseElement();

@@ -47,7 +47,7 @@ namespace SLDWebBlazor.Client.Shared.FeatureViewer
             builder.OpenComponent<FeatureImageViewer>( 0 );
             builder.AddAttribute( 1, "OnPriorFeature", EventCallback.Factory.Create<MouseEventArgs>( this, OnPriorInlet ) );
             builder.AddAttribute( 2, "OnNextFeature", EventCallback.Factory.Create<MouseEventArgs>( this, OnNextInlet ) );
-            builder.AddAttribute( 3, "SelectedFeature", (IImageProperties)InletFeatureImage );
+            builder.AddAttribute( 3, "SelectedFeature", InletFeatureImage );
             builder.AddAttribute( 4, "Title", "Inlet" );
             builder.AddAttribute( 5, "ChildContent", (RenderFragment)( content =>
             {
@@ -80,7 +80,7 @@ namespace SLDWebBlazor.Client.Shared.FeatureViewer
                 AddSummaryRow( content, "Type", Inlet.Type );
                 AddSummaryRow( content, "Bicycle Safe", Inlet.BicycleSafe );
                 // The date is the capture time of the image, not a property of the inlet.
-                AddSummaryRow( content, "Date", TypeUtils.MonthAndYear( ( (FeatureImageBaseDto)InletFeatureImage ).PointTime ) );
+                AddSummaryRow( content, "Date", TypeUtils.MonthAndYear( InletFeatureImage.PointTime ) );
                 content.CloseElement();
                 content.CloseElement();
 

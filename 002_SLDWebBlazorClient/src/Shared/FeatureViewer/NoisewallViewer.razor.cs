@@ -34,7 +34,7 @@ namespace SLDWebBlazor.Client.Shared.FeatureViewer
             builder.OpenComponent<FeatureImageViewer>(0);
             builder.AddAttribute(1, "OnPriorFeature", EventCallback.Factory.Create<MouseEventArgs>(this, OnPriorNoisewall));
             builder.AddAttribute(2, "OnNextFeature", EventCallback.Factory.Create<MouseEventArgs>(this, OnNextNoisewall));
-            builder.AddAttribute(3, "SelectedFeature", (IImageProperties)NoisewallFeatureImage);
+            builder.AddAttribute(3, "SelectedFeature", NoisewallFeatureImage);
             builder.AddAttribute(4, "Title", "Noise Barrier");
             builder.AddAttribute(5, "ChildContent", (RenderFragment)(body =>
             {

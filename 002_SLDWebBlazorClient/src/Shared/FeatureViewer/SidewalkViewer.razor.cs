@@ -34,7 +34,7 @@ namespace SLDWebBlazor.Client.Shared.FeatureViewer
             builder.OpenComponent<FeatureImageViewer>(0);
             builder.AddAttribute(1, "OnPriorFeature", EventCallback.Factory.Create<MouseEventArgs>(this, OnPriorSidewalk));
             builder.AddAttribute(2, "OnNextFeature", EventCallback.Factory.Create<MouseEventArgs>(this, OnNextSidewalk));
-            builder.AddAttribute(3, "SelectedFeature", (IImageProperties)SidewalkFeatureImage);
+            builder.AddAttribute(3, "SelectedFeature", SidewalkFeatureImage);
             builder.AddAttribute(4, "Title", "Sidewalk");
             builder.AddAttribute(5, "ChildContent", (RenderFragment)(body =>
             {
