@@ -27,8 +27,7 @@ namespace SLDWebBlazor.Client.Services
         {
             try
             {
-                string settingsJson = null;
-                settingsJson = await _js.Native.GetLocalStorageItem("SLDSettings");
+                var settingsJson = await _js.Native.GetLocalStorageItem("SLDSettings");
                 if (settingsJson != null)
                 {
                     var options = new JsonSerializerOptions();

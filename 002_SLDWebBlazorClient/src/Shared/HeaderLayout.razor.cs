@@ -1,12 +1,9 @@
-using Microsoft.AspNetCore.Components;
-using Microsoft.AspNetCore.Components.Web;
 using System;
 using Microsoft.AspNetCore.Components;
 using Microsoft.AspNetCore.Components.Rendering;
 using Microsoft.AspNetCore.Components.Web;
 using SLDWebBlazor.Client.Services;
 using SLDWebBlazor.Client.Utils;
-using System.Runtime.CompilerServices;
 using System.Web;
 
 namespace SLDWebBlazor.Client.Shared;

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using SLDWebBlazor.Shared.Dtos;
+using SLDWebBlazor.Shared.Utils;
 
 namespace SLDWebBlazor.Client.Utils
 {
@@ -73,14 +74,14 @@ namespace SLDWebBlazor.Client.Utils
             switch (key)
             {
                 case "L.P":
-                    return 15;
+                    return Constants.LandscapePrimaryAttributesMax;
                 case "L.S":
-                    return 5;
+                    return Constants.LandscapeSecondaryAttributesMax;
                 case "P.P":
-                    return 20;
+                    return Constants.PortraitPrimaryAttributesMax;
                 case "P.S":
                 default:
-                    return 14;
+                    return Constants.PortraitSecondaryAttributesMax;
             }
         }
     }

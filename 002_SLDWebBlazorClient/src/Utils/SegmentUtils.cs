@@ -1,4 +1,3 @@
-using System.Runtime.CompilerServices;
 using SLDWebBlazor.Shared.Dtos;
 
 namespace SLDWebBlazor.Client.Utils;

@@ -31,8 +31,8 @@ namespace SLDWebBlazor.Client.Shared.SheetSelector
         {
             builder.OpenElement(0, "button");
             builder.AddAttribute(1, "type", "button");
-            // Selection is tested by reference equality, so a segment reloaded as a new object is
-            // not shown as active even if its values match.
+            // SLDSegmentDto's == compares category, SRI and mileposts, so a segment reloaded as a
+            // new object is still shown as active.
             builder.AddAttribute(2, "class", "list-group-item list-group-item-action " + ((AppState.SelectedSegment == Segment) ? "active" : null));
             builder.AddAttribute(3, "onclick", EventCallback.Factory.Create<MouseEventArgs>(this, () => AppState.SelectedSegment = Segment));
             // Mileposts are shown with three decimals, for example 1.2 and 3.45678 as "1.200 -

@@ -106,7 +106,7 @@ namespace SLDWebBlazor.Client.Shared.SheetViewer
             }
         }
 
-        private double MapHeight { get; set; } = 200;
+        private double MapHeight { get; set; } = MapDefaultHeight;
         private bool IsMapOnTop
         {
             get { return UserConfig?.Settings?.MapPosition == SLDWebBlazor.Shared.Utils.MapVerticalPosition.Top; }
