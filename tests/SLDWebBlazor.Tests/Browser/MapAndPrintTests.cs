@@ -2,7 +2,7 @@ using Xunit;
 
 namespace SLDWebBlazor.Tests.Browser;
 
-/// <summary>Jobs 9, 10 and 11 in the browser: the map's road, a geolocated marker, the printable sheet.</summary>
+/// <summary>In the browser: the map's road, a geolocated marker, the printable sheet.</summary>
 [Collection(nameof(BrowserFixture))]
 public class MapAndPrintTests(BrowserFixture browser)
 {

@@ -3,7 +3,7 @@ using Xunit;
 
 namespace SLDWebBlazor.Tests.Browser;
 
-/// <summary>Jobs 1, 2 and 13 in the browser: the start page, browsing to a sheet, settings kept over a reload.</summary>
+/// <summary>In the browser: the start page, browsing to a sheet, settings kept over a reload.</summary>
 [Collection(nameof(BrowserFixture))]
 public class PageTests(BrowserFixture browser)
 {

@@ -2,7 +2,7 @@ using Xunit;
 
 namespace SLDWebBlazor.Tests.Browser;
 
-/// <summary>Jobs 6, 7 and 8 in the browser: what the Features selector and clicks do to the shown sheet.</summary>
+/// <summary>In the browser: what the Features selector and clicks do to the shown sheet.</summary>
 [Collection(nameof(BrowserFixture))]
 public class SheetTests(BrowserFixture browser)
 {

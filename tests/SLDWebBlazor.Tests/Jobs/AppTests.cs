@@ -13,7 +13,7 @@ using static SLDWebBlazor.Tests.Support.ClientContext;
 namespace SLDWebBlazor.Tests.Jobs;
 
 /// <summary>
-/// Jobs 12, 15, 17 and 18: the header's Reports menu and sign-in, the clear-cache page, and the
+/// The header's Reports menu and sign-in, the clear-cache page, and the
 /// footer's diagnostics.
 /// </summary>
 [Collection(nameof(StubServer))]

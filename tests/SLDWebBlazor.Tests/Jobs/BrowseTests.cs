@@ -14,7 +14,7 @@ using static SLDWebBlazor.Tests.Support.ClientContext;
 namespace SLDWebBlazor.Tests.Jobs;
 
 /// <summary>
-/// Jobs 2, 3 and 13: browsing to a sheet in the sheet selector, the route filter, and the deep link
+/// Browsing to a sheet in the sheet selector, the route filter, and the deep link
 /// and saved place, through the Index page as the router renders it.
 /// </summary>
 [Collection(nameof(StubServer))]

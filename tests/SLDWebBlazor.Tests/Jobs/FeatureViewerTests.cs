@@ -13,7 +13,7 @@ using static SLDWebBlazor.Tests.Support.ClientContext;
 namespace SLDWebBlazor.Tests.Jobs;
 
 /// <summary>
-/// Jobs 7, 8 and 14: the feature viewer as the Index page renders it, opened by the sheet's clicks
+/// The feature viewer as the Index page renders it, opened by the sheet's clicks
 /// through the helper FeatureViewer hands the page script, and the standalone feature page.
 /// </summary>
 [Collection(nameof(StubServer))]

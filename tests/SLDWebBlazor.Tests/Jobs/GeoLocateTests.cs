@@ -10,7 +10,7 @@ using static SLDWebBlazor.Tests.Support.ClientContext;
 namespace SLDWebBlazor.Tests.Jobs;
 
 /// <summary>
-/// Job 10: the Geo Locate search of the sheet toolbar, by coordinates and by address.
+/// The Geo Locate search of the sheet toolbar, by coordinates and by address.
 /// </summary>
 [Collection(nameof(StubServer))]
 public class GeoLocateTests(StubServer server)

@@ -13,7 +13,7 @@ using static SLDWebBlazor.Tests.Support.ClientContext;
 namespace SLDWebBlazor.Tests.Jobs;
 
 /// <summary>
-/// Jobs 5 and 6: the attribute and feature selectors of the Index page, opened from the sheet
+/// The attribute and feature selectors of the Index page, opened from the sheet
 /// toolbar, with their Defaults and Clear; the choices reach the sheet URL, the map and the saved
 /// settings.
 /// </summary>
