@@ -160,7 +160,7 @@ namespace SLDWebBlazor.Client.Pages
             Resizing = false;
         }
 
-        private async Task GridResizeHorzMouseMove(MouseEventArgs e)
+        private async void GridResizeHorzMouseMove(MouseEventArgs e)
         {
             if (!Resizing)
                 return;

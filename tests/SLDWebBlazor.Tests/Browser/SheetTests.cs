@@ -1,3 +1,4 @@
+using OpenQA.Selenium.Interactions;
 using Xunit;
 
 namespace SLDWebBlazor.Tests.Browser;
@@ -35,6 +36,14 @@ public class SheetTests(BrowserFixture browser)
         browser.Shown("#featureViewerColumn .featureCardTitle", "Curb");
         browser.Shown(curb + "[data-id='1001'] .sld-hilite");
         browser.Shown("#mapContainer path.sld-map-hilite");
+
+        // Dragging the handle left widens the viewer by about the distance dragged.
+        var viewer = browser.Shown("#featureViewerColumn");
+        var width = viewer.Size.Width;
+        new Actions(browser.Driver).MoveToElement(browser.Shown("#divFeatureViewerGridResizeHorz")).ClickAndHold()
+            .MoveByOffset(-50, 0).MoveByOffset(-50, 0).MoveByOffset(-50, 0).Release().Perform();
+        browser.Until(d => viewer.Size.Width >= width + 140, "the viewer widened by the drag");
+
         browser.Click("#featureViewerColumn button[title='Next']");
         browser.Until(d => browser.Shown(curb + ":has(.sld-hilite)").GetAttribute("data-id") != "1001", "the next curb highlighted");
     }
